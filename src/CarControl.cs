@@ -7,17 +7,6 @@ using DG.Tweening.Plugins.Options;
 using Game;
 using UnityEngine;
 
-public enum CarState
-{
-    Invalid = -1,
-    Move,
-    DriftLeft,
-    DriftRight,
-    Fly,
-    Die,
-    Finish
-}
-
 public class CarControl : MonoBehaviour
 {
     protected CarDesc m_Desc;
@@ -625,7 +614,7 @@ public class CarControl : MonoBehaviour
         {
             Destroy(gameObject);
             NewMapRoad.Inst().CreateMap(0);
-            CarMgr.GetInstance().CreateAICar(NewMapRoad.Inst().GetOriginVector(),false);
+            CarMgr.GetInstance().CreateAICar(NewMapRoad.Inst().GetOriginVector(),false, true);
             GameInit.g_Init.IsPlay = true;
             Global.gPlayerData.iMapLevel++;
             EventManager.Trigger(EventEnum.ChangeLevel);

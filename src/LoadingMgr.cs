@@ -1,4 +1,3 @@
-using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;
@@ -178,15 +177,15 @@ public class LoadingMgr : MonoBehaviour
     {
         PageMgr.ClosePage<UIMask>();
         UnityEngine.Debug.Log("arg1=" + arg1 + "-arg3=" + arg3);
-        // A failed purchase only closes the mask. The BUY_1 to BUY_6 range check relies on those
-        // values being contiguous in PayItemType.
+        // A failed purchase only closes the mask. The Coin30 to Coin5700 range check relies on the
+        // six packs being the only PayItemType values in that range.
         if (arg3)
         {
             if (arg1 == PayItemType.OffAds)
             {
                 gPlayerData.IsShowAds = true;
             }
-            else if (arg1 >= PayItemType.BUY_1 && arg1 <= PayItemType.BUY_6)
+            else if (arg1 >= PayItemType.Coin30 && arg1 <= PayItemType.Coin5700)
             {
                 Global.gPlayerData.ChangeDiamond(UIDiamondShopMgr.GetInstance().GetDiamondByType(arg1));
             }

@@ -1,5 +1,4 @@
 using Game;
-using Game.Tables;
 using UnityEngine;
 
 /// <summary>
@@ -64,7 +63,7 @@ public class MapGrid
         this.scaleWidth = this.width / standWidth;
 
         // When facing R, length runs along Z; otherwise it runs along X.
-        if (this.dir == E_MapGridDir.R)
+        if (this.dir == E_MapGridDir.Right)
         {
             this.scaleZ = this.scaleLength;
             this.scaleX = this.scaleWidth;

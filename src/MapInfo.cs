@@ -1,5 +1,4 @@
 using Game;
-using Game.Tables;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -296,6 +296,7 @@ public class NewMapRoad
         if (isEnd)
         {
             ob = ResourceMgr.LoadRoad(_mapInfo.finalTexture);
+            ob.name = _mapInfo.finalTexture;
             ob.transform.SetParent(MapRoot.transform);
             ob.gameObject.AddMissingComponent<RoadFinish>();
             ob.gameObject.layer = LayerMask.NameToLayer("Road");

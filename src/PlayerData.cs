@@ -341,6 +341,8 @@ public class PlayerData
 
 	public void ChangeDaiBi(decimal daibi)
 	{
+		this.iOwnDaiBi += daibi;
+		EventManager.Trigger(EventEnum.RefreshDaiBiText);
 	}
 
 	public void ConsumeDaiBi(decimal consumeDaiBi)

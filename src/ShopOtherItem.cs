@@ -92,7 +92,7 @@ public class ShopOtherItem : ItemCell
 		this.lockText.gameObject.SetActive(false);
 		switch (carData.curType)
 		{
-			case ItemMgr.BuyTypeEnum.Coin:
+			case ItemMgr.BuyTypeEnum.CanBuy:
 				diamondIconImg.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/money");
 				ExtendTool.FormatCoin(priceText, moneyData, 2);
 				break;

@@ -51,6 +51,7 @@ public class UIEndFight : UIPage {
     {
         //锁定双倍领取钻石和返回按钮
         InteractableButton(false);
+        AdsMgr.ins.RequestRewardVideoAd(() => RewardResut(true));
     }
 
     private void RewardResut(bool isSuccess)
@@ -125,6 +126,7 @@ public class UIEndFight : UIPage {
         {
             return;
         }
+        PageMgr.ShowPage<UIAppraise>();
     }
 
     private decimal curMoney;

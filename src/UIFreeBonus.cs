@@ -102,6 +102,7 @@ public class UIFreeBonus : UIPage
 
     private void OnVideoClick(string obj)
     {
+        AdsMgr.ins.RequestRewardVideoAd(() => OnRewardResult(true));
     }
 
     private void OnRewardResult(bool obj)

@@ -38,6 +38,7 @@ public class UIFreeMoney : UIPage
 
     private void OnShareClick(string obj)
     {
+        AdsMgr.ins.RequestRewardVideoAd(() => OnRewardResult(true));
     }
 
     private void OnRewardResult(bool obj)

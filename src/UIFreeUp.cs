@@ -71,6 +71,7 @@ public class UIFreeUp : UIPage
 
     private void onBtnVideo(string obj)
     {
+        AdsMgr.ins.RequestRewardVideoAd(() => PlayComplete(true));
     }
 
     private void PlayComplete(bool isSuc)

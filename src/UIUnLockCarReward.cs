@@ -43,6 +43,7 @@ public class UIUnLockCarReward : UIPage
 
     void OnVideoBtnClick(string obj)
     {
+        AdsMgr.ins.RequestRewardVideoAd(() => RewardResut(true));
     }
 
     void RewardResut(bool isSuccess)

@@ -118,6 +118,7 @@ public class UIWheelsurf : UIPage
     {
         if (!m_IsComplete)
             return;
+        AdsMgr.ins.RequestRewardVideoAd(() => RewardResut(true));
     }
 
     void RewardResut(bool isSuccess)

@@ -1,0 +1,25 @@
+// Stands in for UnityEngine.Purchasing (Unity IAP, the store's billing): no store is reached, so no product
+// is ever listed and nothing is ever paid. The game only reads a product's localized price.
+namespace UnityEngine.Purchasing
+{
+    public class ProductMetadata
+    {
+        public ProductMetadata(string priceString)
+        {
+            localizedPriceString = priceString;
+        }
+
+        public string localizedPriceString { get; }
+    }
+
+    /// <summary>A product as the store lists it; only the store makes them.</summary>
+    public class Product
+    {
+        internal Product(ProductMetadata metadata)
+        {
+            this.metadata = metadata;
+        }
+
+        public ProductMetadata metadata { get; }
+    }
+}
