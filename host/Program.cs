@@ -140,7 +140,12 @@ public static class Program
                     GameObject parent = new GameObject(root);
                     foreach (string variant in new string[] { "Sunny", "Dusk", "Night" })
                     {
-                        new GameObject(variant).transform.SetParent(parent.transform);
+                        GameObject child = new GameObject(variant);
+                        child.transform.SetParent(parent.transform);
+                        if (root == "Camera")
+                        {
+                            child.AddComponent<Camera>();
+                        }
                     }
                 }
                 new GameObject("GameInit").AddComponent<GameInit>();
