@@ -186,8 +186,19 @@ public class UIGameEnd : UIPage
                 EventManager.Trigger<float>(EventEnum.RefreshCarProgUnlockProg, (float)((curMapId - 1)) / (float)item.unlockCount);
                 break;
             }
-            // With no locked level-type cars, the list is empty and the page just closes without
-            // showing home.
+            // With no locked level-type cars left, the special gift or home follows, as when every
+            // car is passed.
+            if (tempLst.Count == 0)
+            {
+                if (GlobalData.CheckGameEndTimes())
+                {
+                    PageMgr.ShowPage<UISpecialGift>();
+                }
+                else
+                {
+                    OnHomePage();
+                }
+            }
             PageMgr.ClosePage(this);
         }
         else
