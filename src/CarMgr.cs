@@ -96,7 +96,6 @@ public class CarMgr
 		}
 
 		int iCarIconID = DataMgr.Ins.GetCarAttribute().GetCarModelId();
-		// Only this overload records the last model id; the trial overload leaves it unchanged.
 		DataMgr.Ins.lastCarModelId = iCarIconID;
 		CarDesc cardesc = Game.TableMgr.GetInstance().GetCarDescByIconId(iCarIconID);
 		#region = Using Asset Bundle loading =
@@ -124,6 +123,7 @@ public class CarMgr
 		}
 
 		int iCarIconID = trialId;
+		DataMgr.Ins.lastCarModelId = iCarIconID;
 		CarDesc cardesc = Game.TableMgr.GetInstance().GetCarDescByIconId(trialId);
 		#region = Using Asset Bundle loading =
 		GameObject prefab = ResourceMgr.LoadCar(cardesc.model);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using Tools;
 using UnityEngine;
@@ -81,11 +82,11 @@ namespace Game
             }
             if (type == typeof(float))
             {
-                return Util.Str2Float(text);
+                return string.IsNullOrEmpty(text) ? 0 : Convert.ToSingle(text, CultureInfo.InvariantCulture);
             }
             if (type == typeof(decimal))
             {
-                return Util.Str2Decimal(text);
+                return string.IsNullOrEmpty(text) ? 0M : Convert.ToDecimal(text, CultureInfo.InvariantCulture);
             }
             if (type == typeof(List<int>))
             {

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 转盘抽中的奖励，数据为奖励 ID（1~6，奖池表的第几项）
+/// 转盘抽中的奖励，数据为奖励 ID（1~6，奖池表的第几项）；显示时按 type 发放一次
 /// </summary>
 public class UISpinReward : UIPage
 {
@@ -31,5 +31,27 @@ public class UISpinReward : UIPage
         m_Icon.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/" + desc.icon);
         m_NameText.SetText(desc.text);
         m_NumText.text = "x" + desc.num;
+        switch ((SpinTypeEnum)desc.type)
+        {
+            case SpinTypeEnum.Time:
+                Global.gPlayerData.Money5Time += desc.num;
+                EventManager.Trigger(EventEnum.Refresh_5_SpeedUp);
+                break;
+            case SpinTypeEnum.Box:
+                for (int i = 0; i < desc.num; i++)
+                {
+                    PowerUpMgr.CreateFreeDropCar(4, true);
+                }
+                break;
+            case SpinTypeEnum.Speed:
+                Global.gPlayerData.ChangeSpeedUp(desc.num);
+                break;
+            case SpinTypeEnum.Reward:
+                Global.gPlayerData.ChangeMoney(desc.num);
+                break;
+            case SpinTypeEnum.Diamond:
+                Global.gPlayerData.ChangeDiamond(desc.num);
+                break;
+        }
     }
 }

@@ -41,11 +41,12 @@ public class OtherScreenTests
     }
 
     [Fact]
-    public void WheelSpinsForDiamondsOntoWeightedPrizeItShows()
+    public void WheelSpinsForDiamondsOntoWeightedPrizeItShowsAndPays()
     {
         List<PrizeDesc> prizes = Tables.GetPrizeDescList();
         int cost = int.Parse(Tables.GetConfDesc("wheelsurfCost").Value), step = 360 / prizes.Count;
         PageMgr.ShowPage<UIGameMain>();
+        ClearGrid();
         PageMgr.ShowPage<UIWheelsurf>();
         Assert.Equal(cost.ToString(), Txt("UIWheelsurf/Button1/txt"));
         P.iOwnDiamond = cost - 1;
@@ -55,6 +56,8 @@ public class OtherScreenTests
 
         const int spins = 500;
         P.iOwnDiamond = spins * cost;
+        int diamonds = P.iOwnDiamond, boxes = 0;
+        decimal coins = P.nOwnMoney;
         int[] seen = new int[prizes.Count];
         int last = 0;
         Transform wheel = Find("UIWheelsurf/spinbase01/spinbase02");
@@ -64,7 +67,8 @@ public class OtherScreenTests
             GameWorld.Tap("UIWheelsurf/Button1");
             GameWorld.Tap("UIWheelsurf/Button1");
             GameWorld.Tap("UIWheelsurf/CloseBtn");
-            Assert.Equal((spins - i - 1) * cost, P.iOwnDiamond);
+            diamonds -= cost;
+            Assert.Equal(diamonds, P.iOwnDiamond);
             Assert.True(On("UIWheelsurf"));
             Program.Wait(1.5f);
             float angle = (wheel.localEulerAngles.z % 360 + 360) % 360;
@@ -73,6 +77,12 @@ public class OtherScreenTests
             Assert.Equal(Tr(prizes[last].text), Txt("UISpinReward/name"));
             Assert.Equal("x" + prizes[last].num, Txt("UISpinReward/num"));
             seen[last]++;
+            SpinTypeEnum type = (SpinTypeEnum)prizes[last].type;
+            coins += type == SpinTypeEnum.Reward ? prizes[last].num : 0;
+            diamonds += type == SpinTypeEnum.Diamond ? prizes[last].num : 0;
+            boxes += type == SpinTypeEnum.Box ? prizes[last].num : 0;
+            Assert.Equal((coins, diamonds), (P.nOwnMoney, P.iOwnDiamond));
+            Assert.Equal(Math.Min(boxes, 12), P.curItemCarId.Count(id => id > 0));
         }
         int total = prizes.Sum(p => p.weight);
         for (int j = 0; j < prizes.Count; j++)
@@ -89,6 +99,7 @@ public class OtherScreenTests
         Assert.Equal(Tr(Tables.GetHintDescList()[last].text), Txt("UIScreenHint/text"));
         Program.Wait(2.1f);
         Assert.False(On("UIScreenHint"));
+        ClearGrid();
         Close<UIGameMain>();
     }
 

@@ -306,18 +306,27 @@ public class RaceRuleTests : IDisposable
     }
 
     [Fact]
-    public void TrialByVideoRacesALockedCar()
+    public void TrialByVideoRacesALockedCarForOneRace()
     {
         WithLocked(() =>
         {
             CarControl own = Map(1);
+            string ownName = own.name;
             PageMgr.ShowPage<UIHome>();
             GameWorld.Tap("UIHome/btnGameStart");
             GameWorld.Tap("UITrial/layout/Item1/btnTrial");
             CarControl trial = CarMgr.GetInstance().PlayerCar;
             Assert.NotSame(own, trial);
             Assert.Contains(trial.name, new[] { "car11(Clone)", "car12(Clone)" });
-            CarMgr.GetInstance().CreateCar();
+
+            // Back home after the race (input on, as the end page leaves it), the own car is rebuilt and races next.
+            Map(1);
+            UIRoot.Instance.EnableEventSystem(true);
+            PageMgr.ShowPage<UIHome>();
+            Assert.Equal(ownName, CarMgr.GetInstance().PlayerCar.name);
+            GameWorld.Tap("UIHome/btnGameStart");
+            GameWorld.Tap("UITrial/btnContinue");
+            Assert.Equal(ownName, CarMgr.GetInstance().PlayerCar.name);
         }, 11, 12);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Game;
 using Tools;
@@ -20,15 +21,26 @@ public class TableTests
     }
 
     [Fact]
-    public void TablesReadEachColumnKind()
+    public void TablesReadEachColumnKindAlikeUnderACommaDecimalCulture()
     {
-        CarDesc car = Tables.GetCarDesc(12);
-        Assert.Equal("car12", car.name);
-        Assert.Equal(0.39f, car.control);
-        Assert.Equal(17714700m, car.buy_gold);
-        Assert.Equal(new List<int> { 1, 3, 5 }, Tables.GetRoadDesc(2).blocks);
-        Assert.Equal(AudioType.BuyCar, Tables.GetSoundDescList()[0].eType);
-        Assert.Equal(0, Tables.GetCarDesc(13).ID);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            TableMgr tables = new TableMgr();
+            CarDesc car = tables.GetCarDesc(12);
+            Assert.Equal("car12", car.name);
+            Assert.Equal(0.39f, car.control);
+            Assert.Equal(17714700m, car.buy_gold);
+            Assert.Equal(new List<int> { 1, 3, 5 }, tables.GetRoadDesc(2).blocks);
+            Assert.Equal(18.4f, tables.GetRoadDesc(2).speedmax);
+            Assert.Equal(AudioType.BuyCar, tables.GetSoundDescList()[0].eType);
+            Assert.Equal(0, tables.GetCarDesc(13).ID);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
