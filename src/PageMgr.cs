@@ -29,18 +29,6 @@ public static class PageMgr
             page.Awake(go);
         }
 
-        // 蒙版互斥界面：打开后隐藏其他非常驻界面
-        if (page.uiType == UIType.Mask)
-        {
-            foreach (UIPage other in new List<UIPage>(m_Pages.Values))
-            {
-                if (other != page && other.uiType != UIType.Fixed)
-                {
-                    ClosePage(other);
-                }
-            }
-        }
-
         // 最后打开的界面在最上层
         page.transform.SetAsLastSibling();
         page.m_data = data;

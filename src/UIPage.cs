@@ -11,7 +11,6 @@ public class UIPage
     public string uiPath;
     public object m_data;
     public UITopMode topmode = UITopMode.None;
-    public UIType uiType;
     UIMode uiMode;
     UICollider uiCollider;
     UICurrency m_Currency;
@@ -27,7 +26,6 @@ public class UIPage
 
     public UIPage(UIType type, UIMode mode, UICollider collider)
     {
-        uiType = type;
         uiMode = mode;
         uiCollider = collider;
     }

@@ -4,21 +4,13 @@ namespace UnityEngine.Purchasing
 {
     public class ProductMetadata
     {
-        public ProductMetadata(string priceString)
-        {
-            localizedPriceString = priceString;
-        }
-
         public string localizedPriceString { get; }
     }
 
-    /// <summary>A product as the store lists it; only the store makes them.</summary>
+    /// <summary>A product as the store lists it; only the store makes them, so none is made here.</summary>
     public class Product
     {
-        internal Product(ProductMetadata metadata)
-        {
-            this.metadata = metadata;
-        }
+        internal Product() { }
 
         public ProductMetadata metadata { get; }
     }

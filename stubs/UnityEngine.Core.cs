@@ -29,7 +29,6 @@ namespace UnityEngine
             set { if (this is Component c && c.go is not null) c.go.m_name = value; else m_name = value; }
         }
 
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override bool Equals(object other) => other is Object o ? this == o : other is null && destroyed;
         public override int GetHashCode() => id;
@@ -54,14 +53,8 @@ namespace UnityEngine
             if (g is not null) g.transform.root.go.keep = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-            => (T)Clone(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)Clone(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Clone(original, parent, false, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         /// <summary>Components of type T on the active objects of the scene.</summary>
@@ -70,7 +63,7 @@ namespace UnityEngine
 
         /// <summary>Copies the object's hierarchy (or the object itself if it has none) into the scene: each component
         /// is a member-wise copy whose references into the copied hierarchy point at the copies.</summary>
-        static Object Clone(Object original, Transform parent, bool stays, Vector3? pos, Quaternion? rot)
+        static Object Clone(Object original, Transform parent)
         {
             GameObject src = original as GameObject ?? (original as Component)?.go;
             if (src is null)
@@ -93,8 +86,7 @@ namespace UnityEngine
             root.transform.parentT = null;
             root.name = src.name + "(Clone)";
             foreach (GameObject g in map.Values.OfType<GameObject>()) g.isAsset = true;
-            if (parent is not null) root.transform.SetParent(parent, stays);
-            if (pos.HasValue) root.transform.SetPositionAndRotation(pos.Value, rot.Value);
+            if (parent is not null) root.transform.SetParent(parent, false);
             foreach (GameObject g in map.Values.OfType<GameObject>()) { g.isAsset = g.keep = false; EngineLoop.objects.Add(g); }
             foreach (MonoBehaviour m in map.Values.OfType<MonoBehaviour>()) EngineLoop.behaviours.Add(m);
             if (root.activeInHierarchy) EngineLoop.Activate(root);
@@ -170,7 +162,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true, keep, isAsset;
         public int layer;
-        public string tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
@@ -183,7 +174,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; private set; }
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parentT is null || transform.parentT.go.activeInHierarchy);
 
@@ -233,13 +223,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t is not null; t = t.parentT)
-                if (t.go.activeInHierarchy && t.go.GetComponent<T>() is T c) return c;
-            return default;
-        }
 
         /// <summary>This object's and its descendants' components of type T, depth first; inactive objects only if asked.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -254,8 +237,6 @@ namespace UnityEngine
             list.AddRange(g.components.OfType<T>());
             foreach (Transform c in g.transform.children) Collect(c.go, inactive, list);
         }
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         /// <summary>Calls the method on every MonoBehaviour of this (active) object.</summary>
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -275,16 +256,9 @@ namespace UnityEngine
         internal GameObject go;
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public string tag { get => go.tag; set => go.tag = value; }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public bool CompareTag(string tag) => go.CompareTag(tag);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-            => go.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -331,11 +305,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in EngineLoop.coroutines) if (c.owner == this && c.routine == routine) c.done = true;
-        }
         public void StopAllCoroutines() { foreach (Coroutine c in EngineLoop.coroutines) if (c.owner == this) c.done = true; }
     }
 
@@ -351,7 +320,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done, endOfFrame;
         int frame;
@@ -361,7 +329,7 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            stack.Push(this.routine = routine);
+            stack.Push(routine);
         }
 
         internal bool Ready => !endOfFrame && Time.frameCount >= frame && Time.time >= until && (waitFor == null || waitFor.done);

@@ -35,19 +35,10 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        /// <summary>The event system the event came through.</summary>
-        protected readonly EventSystem m_EventSystem;
-
-        public BaseEventData(EventSystem eventSystem)
-        {
-            m_EventSystem = eventSystem;
-        }
     }
 
+    /// <summary>No pointer data is read: the host decides what is pressed.</summary>
     public class PointerEventData : BaseEventData
     {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-        }
     }
 }

@@ -16,18 +16,12 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal Delegate calls;
-
-        public void RemoveAllListeners()
-        {
-            calls = null;
-        }
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { calls = Delegate.Combine(calls, call); }
-        public void RemoveListener(UnityAction call) { calls = Delegate.RemoveAll(calls, call); }
         public void Invoke() { ((UnityAction)calls)?.Invoke(); }
     }
 
@@ -35,7 +29,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { calls = Delegate.Combine(calls, call); }
-        public void RemoveListener(UnityAction<T0> call) { calls = Delegate.RemoveAll(calls, call); }
         public void Invoke(T0 arg0) { ((UnityAction<T0>)calls)?.Invoke(arg0); }
     }
 }

@@ -6,21 +6,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    /// <summary>Nothing is cast: no member of the ray is read.</summary>
     public struct Ray
     {
-        public Vector3 origin;
-        Vector3 dir;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
-        public Vector3 direction { get => dir; set => dir = value.normalized; }
-        public Vector3 GetPoint(float distance) => origin + dir * distance;
+        public Ray(Vector3 origin, Vector3 direction) { }
     }
 
+    /// <summary>Nothing is ever hit, so a hit holds nothing.</summary>
     public struct RaycastHit
     {
-        public Vector3 point, normal;
-        public float distance;
-        public Collider collider;
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public static class Physics
@@ -41,10 +35,6 @@ namespace UnityEngine
         // The project's layers: Unity's built-in Default and UI, and the game's Road.
         static readonly Dictionary<string, int> layers = new Dictionary<string, int> { { "Default", 0 }, { "UI", 5 }, { "Road", 8 } };
 
-        public int value;
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-
         public static int NameToLayer(string name) => name != null && layers.TryGetValue(name, out int l) ? l : -1;
 
         public static int GetMask(params string[] names)
@@ -59,34 +49,25 @@ namespace UnityEngine
         }
     }
 
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
+    public enum CollisionDetectionMode { Discrete = 0, ContinuousDynamic = 2 }
 
     [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
-    }
+    public enum RigidbodyConstraints { None = 0, FreezeRotationY = 32 }
 
-    /// <summary>Settings and sleep state only; nothing moves it.</summary>
+    /// <summary>Settings only; nothing moves it, so there is nothing to put to sleep or wake.</summary>
     public class Rigidbody : Component
     {
         public float mass = 1, drag = 0, angularDrag = 0.05f;
-        public Vector3 velocity, angularVelocity;
-        public bool isKinematic, useGravity = true;
         public CollisionDetectionMode collisionDetectionMode = CollisionDetectionMode.Discrete;
         public RigidbodyConstraints constraints = RigidbodyConstraints.None;
-        bool sleeping;
 
-        public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() => sleeping = false;
-        public bool IsSleeping() => sleeping;
+        public void Sleep() { }
+        public void WakeUp() { }
     }
 
     public class Collider : Component
     {
-        public bool enabled = true, isTrigger;
+        public bool isTrigger;
 
         /// <summary>Half the world size of the box around the collider's centre: a unit box scaled by the transform.</summary>
         protected virtual Vector3 Extents => transform.lossyScale / 2;
@@ -108,8 +89,6 @@ namespace UnityEngine
         protected override Vector3 Extents => Vector3.Scale(transform.lossyScale, size) / 2;
         protected override Vector3 Center => transform.position + Vector3.Scale(transform.lossyScale, center);
     }
-
-    public class MeshCollider : Collider { }
 
     /// <summary>A contact the host reports: the other object, its transform and its collider (null if it has none).</summary>
     public class Collision

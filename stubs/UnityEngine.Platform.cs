@@ -20,8 +20,8 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum KeyCode { Escape = 27 }
+    public enum TouchPhase { Began = 0, Stationary = 2, Ended = 3 }
 
     public struct Touch
     {
@@ -58,7 +58,7 @@ namespace UnityEngine
     }
 
     public enum SystemLanguage { Chinese = 6, English = 10, French = 14, Russian = 30, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
@@ -160,11 +160,8 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { this.text = text; bytes = System.Text.Encoding.UTF8.GetBytes(text); }
-        internal TextAsset(byte[] data) { bytes = data; text = System.Text.Encoding.UTF8.GetString(data); }
+        internal TextAsset(byte[] data) { text = System.Text.Encoding.UTF8.GetString(data); }
         public string text { get; }
-        public byte[] bytes { get; }
     }
 
     /// <summary>Assets from Resources/ beside the build: text files, prefabs from layout files, and blank
@@ -249,7 +246,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
-        public static void LogWarning(object message) => Log("[warning] " + message);
         public static void LogError(object message) => Log("[error] " + message);
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => LogError(exception);
@@ -258,7 +254,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
@@ -267,17 +263,14 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        static Scene active;
         public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         /// <summary>At the end of the frame: destroys the objects not kept by DontDestroyOnLoad, then raises sceneLoaded.</summary>
         public static void LoadScene(string sceneName) => EngineLoop.sceneToLoad = sceneName;
-        public static Scene GetActiveScene() => active;
 
         internal static void Loaded(string name)
         {
-            active = new Scene { name = name };
-            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
+            sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single);
         }
     }
 }

@@ -1,8 +1,7 @@
 // Stands in for the Unity engine's rendering and audio (UnityEngine: Renderer, Material, Texture, Sprite, Canvas,
-// ParticleSystem, Camera, RenderSettings fog, AudioSource, AudioClip). Nothing is drawn or heard: each keeps its state,
-// and AudioSource.Play writes one line "[sound] <clip name>" to standard error.
+// ParticleSystem, Camera, RenderSettings fog, AudioSource, AudioClip). Nothing is drawn or heard: each keeps the state
+// that is read back, and AudioSource.Play writes one line "[sound] <clip name>" to standard error.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -11,17 +10,14 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public void SetTexture(string property, Texture texture) => textures[property] = texture;
-        public Texture GetTexture(string property) => textures.TryGetValue(property, out Texture t) ? t : null;
+        /// <summary>Nothing is drawn, and no texture is read back.</summary>
+        public void SetTexture(string property, Texture texture) { }
     }
 
     public class Renderer : Component
     {
         Material own;
-        public bool enabled = true;
         public int sortingOrder;
         /// <summary>This renderer's own material, made on first use.</summary>
         public Material material { get => own ??= new Material(); set => own = value; }
@@ -36,14 +32,12 @@ namespace UnityEngine
         public int sortingOrder;
     }
 
+    /// <summary>No particles are simulated or drawn, and nothing reads whether they play.</summary>
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.isPlaying = true; }
-        public void Stop(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.isPlaying = false; }
-        /// <summary>Removes the live particles; none are simulated here, so only the play state stays as it was.</summary>
+        public void Play(bool withChildren = true) { }
+        public void Stop(bool withChildren = true) { }
         public void Clear(bool withChildren = true) { }
-        ParticleSystem[] Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
     }
 
     public class Camera : Behaviour
@@ -70,7 +64,7 @@ namespace UnityEngine
         float endTime;
         public AudioClip clip;
         public float volume = 1, pitch = 1, spatialBlend;
-        public bool loop, mute;
+        public bool loop;
 
         /// <summary>Playing until Stop, or until the clip's length (at this pitch) has passed unless it loops.</summary>
         public bool isPlaying => playing && (loop || Time.time < endTime);

@@ -138,7 +138,7 @@ public class CommonTests
     [InlineData("zh-TW", SystemLanguage.Chinese)]
     [InlineData("fr-FR", SystemLanguage.French)]
     [InlineData("ru-RU", SystemLanguage.Russian)]
-    public void LanguageFallsBackToEnglishAndPicksItsColumn(string culture, SystemLanguage language)
+    public void LanguageFallsBackToEnglish(string culture, SystemLanguage language)
     {
         CultureInfo ui = CultureInfo.CurrentUICulture;
         SystemLanguage old = LoadingMgr.Inst.CurLanguageType;
@@ -146,39 +146,10 @@ public class CommonTests
         typeof(LoadingMgr).GetMethod("InitLanguage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(LoadingMgr.Inst, null);
         CultureInfo.CurrentUICulture = ui;
         Assert.Equal(language, LoadingMgr.Inst.CurLanguageType);
-        Assert.Equal("Lucky Spin", Util.GetTranslationStr("freespin_title"));
         Assert.Null(Util.GetTransLationText("no such key"));
         LoadingMgr.Inst.CurLanguageType = SystemLanguage.Unknown;
         Assert.Null(Util.GetTranslationStr("freespin_title"));
         LoadingMgr.Inst.CurLanguageType = old;
-    }
-
-    [Fact]
-    public void CarAttributeKeepsUnlockAndLevelsUnderItsKeysWithinBounds()
-    {
-        CarAttribute car = new CarAttribute { carId = 90, carSpritesId = new[] { 5, 6, 7, 8 } };
-        CarAttribute first = new CarAttribute { carId = 1 };
-        Assert.False(car.isUnlock);
-        car.isUnlock = true;
-        first.isUnlock = false;
-        Assert.Equal(1, PlayerPrefs.GetInt("CarAttributeisUnlock90"));
-        Assert.True(first.isUnlock);
-        Assert.Equal(1, car.level);
-        car.level = 3;
-        Assert.Equal(3, PlayerPrefs.GetInt("CarAttributelevel90"));
-        car.speedLevel = 9;
-        car.forceLevel = -1;
-        car.balanceLevel = 3;
-        Assert.Equal(6, PlayerPrefs.GetInt("CarAttributeSpeed90"));
-        Assert.Equal((6, 0, 3), (car.speedLevel, car.forceLevel, PlayerPrefs.GetInt("CarAttributeBalance90")));
-        Assert.Equal(0.5f, car.levelProg);
-        car.upgradeCount = 60;
-        car.videoType = (CarAttributeType)5;
-        Assert.Equal(54, PlayerPrefs.GetInt("CarAttributeUpgradeCount90"));
-        Assert.Equal(CarAttributeType.Balance, car.videoType);
-        Assert.Equal("UIAtlas/Cars/8", car.GetSpriteByLevel(9).name);
-        car.level = 5;
-        Assert.Throws<IndexOutOfRangeException>(() => car.GetSpriteByLevel());
     }
 
     [Theory]

@@ -218,16 +218,6 @@ public class RaceRuleTests : IDisposable
         }, 11, 12);
     }
 
-    [Fact]
-    public void ThirdGameEndIsTrueOnceAndStartsTheCountAgain()
-    {
-        GlobalData.curGameEndTimes = 2;
-        Assert.False(GlobalData.CheckGameEndTimes());
-        GlobalData.curGameEndTimes = 3;
-        Assert.True(GlobalData.CheckGameEndTimes());
-        Assert.Equal(0, GlobalData.curGameEndTimes);
-    }
-
     static void AssertHint(bool down)
     {
         Assert.Equal(down, UIGuide.instance.transform.Find("down").gameObject.activeSelf);

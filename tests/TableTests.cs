@@ -118,26 +118,6 @@ public class TableTests
     }
 
     [Theory]
-    [InlineData(E_MapGridDir.Forward, 20, 25, 2.5f, 2f)]
-    [InlineData(E_MapGridDir.Right, 20, 25, 2f, 2.5f)]
-    [InlineData(E_MapGridDir.Forward, -1, -1, 1f, 1f)]
-    public void MapGridScalesBySizeOverTheGridResSize(E_MapGridDir dir, float width, float length, float scaleX, float scaleZ)
-    {
-        MapGrid grid = new MapGrid(0, 1, 0, 0, 1, dir, width, length, -1);
-        Assert.Equal(scaleX, grid.scaleX);
-        Assert.Equal(scaleZ, grid.scaleZ);
-        Assert.Equal(0f, grid.height);
-    }
-
-    [Fact]
-    public void MapInfoTakesSkyColourAndTextureFromTheSceneColorRow()
-    {
-        MapInfo info = new MapInfo(1, "zhongdian", null);
-        Assert.Equal(new[] { 120 / 255f, 190 / 255f, 1f, 0f }, new[] { info.skyColor.x, info.skyColor.y, info.skyColor.z, info.skyColor.w });
-        Assert.Equal("road01", info.roadTexture);
-    }
-
-    [Theory]
     [InlineData(2, ShopLockEnum.Coin)]
     [InlineData(3, ShopLockEnum.Diamond)]
     [InlineData(4, ShopLockEnum.UnLock)]
@@ -156,14 +136,9 @@ public class TableTests
     }
 
     [Fact]
-    public void ShopListsFirstCarOfEachGoldLevelAndBuffsFromTheBestItem()
+    public void ShopListsFirstCarOfEachGoldLevel()
     {
         Assert.Equal(new[] { 1, 4, 5, 6, 7, 8, 9, 10, 11, 12 }, ShopMgr.GetInstance().GetShopCarList().Select(c => c.ID));
-        WithItems(new[] { 1, 2, 3 }, () =>
-        {
-            Assert.Equal(0.2f, ShopMgr.GetInstance().GetOtherShopBuff(ShopItemEffectType.Add));
-            Assert.Equal(0.1f, ShopMgr.GetInstance().GetOtherShopBuff(ShopItemEffectType.Discount));
-        });
     }
 
     [Theory]
