@@ -120,11 +120,14 @@ public partial class AdsMgr : MonoBehaviour {
 
     /// <summary>
     /// Initialization must run first, because InitAds and every later call go through the activity
-    /// object it fetches.
+    /// object it fetches. In the editor there is no activity, and InitAds does nothing.
     /// </summary>
     void Start()
     {
-        Initialization();
+        if (!isEditor)
+        {
+            Initialization();
+        }
         InitAds();
     }
  

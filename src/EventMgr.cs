@@ -152,7 +152,8 @@ public class EventManager
         if (FuncDict.TryGetValue(key, out list))
         {
             int num = objlist.Length;
-            foreach (var temp in list)
+            // A copy, so a handler may add or remove listeners of this key while it runs.
+            foreach (var temp in list.ToArray())
             {
                 // A handler registered with a different argument count is skipped silently. Wrong
                 // argument types make Invoke throw.

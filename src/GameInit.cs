@@ -170,19 +170,19 @@ public class GameInit : MonoBehaviour
     /// </summary>
     void OnApplicationFocus(bool isFocus)
     {
-        // Regaining focus refreshes the offline reward. Losing focus stamps the offline time and
-        // saves.
+        // Regaining focus refreshes the offline reward and reports the resume. Losing focus stamps
+        // the offline time and saves.
         if (isFocus)
         {
             // 计算离线奖励
             EventManager.Trigger(EventEnum.RefreshLineReward);
+
+            AppLog.OnResume();
         }
         else
         {
             Global.gPlayerData.LastOffLineTime = System.DateTime.Now;
             Global.gPlayerData.SaveData();
-
-            AppLog.OnResume();
         }
     }
 

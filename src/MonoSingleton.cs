@@ -36,7 +36,8 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
     }
     protected virtual void Awake()
     {
-        if (MonoSingleton<T>._ins == null)
+        // Ins may have found this instance already, when another script's Awake ran first.
+        if (MonoSingleton<T>._ins == null || MonoSingleton<T>._ins == this)
         {
             MonoSingleton<T>._ins = this as T;
             this.gameObject.name = typeof(T).Name;

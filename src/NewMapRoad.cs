@@ -421,9 +421,9 @@ public class NewMapRoad
                 renderer.material.mainTextureScale = new Vector2(grid.scaleX, grid.scaleZ);
                 float gridLen = lastGrid.length + gridGap;
                 float lastGridFix = (lastGrid.width - grid.length) / 2;
-                posZ -= (lastGrid.dir == E_MapGridDir.Forward) ? gridLen : lastGridFix;
-                posX -= (lastGrid.dir == E_MapGridDir.Forward) ? lastGridFix : gridLen;
-                road.transform.position = new Vector3(posX, lastGrid.liftHeight, posZ);
+                float z = posZ - ((lastGrid.dir == E_MapGridDir.Forward) ? gridLen : lastGridFix);
+                float x = posX - ((lastGrid.dir == E_MapGridDir.Forward) ? lastGridFix : gridLen);
+                road.transform.position = new Vector3(x, lastGrid.liftHeight, z);
             }
         }
     }

@@ -314,11 +314,12 @@ public class PlayerData
 		}
 
 		AdvScore += score;
-		// When the total reaches 10, the counter resets and onAdColse is not called here. Example:
-		// scores of 3 give 3, 6, 9, then 12, which resets to 0.
+		// When the total reaches 10, the counter resets and onAdColse runs once the interstitial
+		// closes. Example: scores of 3 give 3, 6, 9, then 12, which resets to 0.
 		if (AdvScore >= 10)
 		{
 			AdvScore = 0;
+			AdsMgr.ins.RequestNativeInterstitialAd(onAdColse);
 		}
 		else
 		{

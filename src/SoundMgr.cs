@@ -203,6 +203,7 @@ public class SoundMgr
 		if (source == null)
 		{
 			source = m_SourceObj.AddComponent<AudioSource>();
+			source.volume = m_BGMusic.volume;
 			SourceList.Add(source);
 		}
 

@@ -17,7 +17,8 @@ public class UIFeedback : UIPage
     private Text m_DaibiNum;
 
     /// <summary>
-    /// Set once in registCompents. For example, 12 DaiBi at a rate of 500 gives 6,000.
+    /// Set on every Refresh from the DaiBi owned then. For example, 12 DaiBi at a rate of 500
+    /// gives 6,000.
     /// </summary>
     private decimal money;
     public UIFeedback() : base(UIType.PopUp, UIMode.DoTween, UICollider.None)
@@ -43,14 +44,6 @@ public class UIFeedback : UIPage
         ExtendTool.SetText(txt, "recycleTitle");
         txt = RegistCompent<Text>("Desc1");
         ExtendTool.SetText(txt, "recycleDesc1");
-
-        decimal daiBiNum = Global.gPlayerData.iOwnDaiBi;
-        money = daiBiNum * Excel_Conf.GetConfigIntValue(Excel_Conf.daibi_recycle);
-
-        string daibi_str = ExtendTool.GetFormatCoin(daiBiNum, 0);
-        string money_str = ExtendTool.GetFormatCoin(money, 0);
-        txt = RegistCompent<Text>("Desc2");
-        ExtendTool.SetText(txt, "recycleDesc2", daibi_str, money_str);
         txt = RegistCompent<Text>("Desc3");
         ExtendTool.SetText(txt, "recycleDesc3");
         txt = RegistCompent<Text>("Desc4");
@@ -59,8 +52,6 @@ public class UIFeedback : UIPage
         ExtendTool.SetText(txt, "recycleDesc5");
         txt = RegistCompent<Text>("yesBtn/Text");
         ExtendTool.SetText(txt, "recycleBtn");
-        RegistCompent<Text>("moneyNum").text = money_str;
-        RegistCompent<Text>("daibiNum").text = daibi_str;
     }
 
     void OnBtnYes(string obj)
@@ -84,6 +75,15 @@ public class UIFeedback : UIPage
     public override void Refresh()
     {
         base.Refresh();
+        decimal daiBiNum = Global.gPlayerData.iOwnDaiBi;
+        money = daiBiNum * Excel_Conf.GetConfigIntValue(Excel_Conf.daibi_recycle);
+
+        string daibi_str = ExtendTool.GetFormatCoin(daiBiNum, 0);
+        string money_str = ExtendTool.GetFormatCoin(money, 0);
+        Text txt = RegistCompent<Text>("Desc2");
+        ExtendTool.SetText(txt, "recycleDesc2", daibi_str, money_str);
+        RegistCompent<Text>("moneyNum").text = money_str;
+        RegistCompent<Text>("daibiNum").text = daibi_str;
     }
 
     public override void Active()

@@ -53,8 +53,8 @@ public class UIFreeMoney : UIPage
     private void GetReward()
     {
         Global.gPlayerData.FreeGetCoinNum++;
-        // Stores the day of the month, the same unit GetCoinNum compares against.
-        Global.gPlayerData.FreeGetCoinTime = System.DateTime.Now.Day;
+        // Stores the day's number since year 1, the same unit GetCoinNum compares against.
+        Global.gPlayerData.FreeGetCoinTime = (int)(System.DateTime.Today - System.DateTime.MinValue).TotalDays;
         Global.gPlayerData.ChangeMoney(money);
     }
 
@@ -64,7 +64,7 @@ public class UIFreeMoney : UIPage
     }
 
     /// <summary>
-    /// Only the day of the month is compared. A different day resets the claim count. Claims 0–1
+    /// The day's number is compared. A different day resets the claim count. Claims 0–1
     /// pay the full price, 2–3 pay 50%, and 4 or more pay 30%. For example, a price of 1,000 with 3
     /// claims gives 500.
     /// </summary>
@@ -72,7 +72,7 @@ public class UIFreeMoney : UIPage
     {
         int lastTime = Global.gPlayerData.FreeGetCoinTime;
 
-        int curTime = System.DateTime.Now.Day;
+        int curTime = (int)(System.DateTime.Today - System.DateTime.MinValue).TotalDays;
         if (curTime != lastTime)
         {
             // Resets the stored counter itself, not just the local value.

@@ -27,13 +27,13 @@ public class UIProgUnlock : UIPage
     }
 
     /// <summary>
-    /// After 0.3 s an interstitial is requested, and the patch ad is shown once it completes. Hide
-    /// closes the patch ad with the same parameter.
+    /// After 0.3 s an interstitial is requested, and the patch ad is shown once it completes while
+    /// the page is still open. Hide closes the patch ad with the same parameter.
     /// </summary>
     public override void Active()
     {
         base.Active();
-        LoadingMgr.Inst.StartCoroutine(CorDelay(() => {AdsMgr.ins.RequestNativeInterstitialAd(() => {AdsMgr.ins.RequestAds(AdsMgr.AdsType.ShowWaterFallPatch,AdsMgr.ins.m_PatchAdParam);});}));
+        LoadingMgr.Inst.StartCoroutine(CorDelay(() => {AdsMgr.ins.RequestNativeInterstitialAd(() => {if (isActive) AdsMgr.ins.RequestAds(AdsMgr.AdsType.ShowWaterFallPatch,AdsMgr.ins.m_PatchAdParam);});}));
     }
 
     public override void Hide()

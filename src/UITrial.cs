@@ -3,6 +3,7 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Offers up to two locked cars, each at a random level, for one race paid by a rewarded video.
@@ -63,9 +64,8 @@ public class UITrial : UIPage
             else
                 return false;
         });
-        // Random comparer used as a shuffle; the order is not uniform and can differ between
-        // calls.
-        trialCarts.Sort((a,b) => { var index = UnityEngine.Random.Range(0, 2);  return  index== 0? -1:1; });
+        // Shuffled by one random key per car, so every order is equally likely.
+        trialCarts = trialCarts.OrderBy((item) => UnityEngine.Random.Range(0, int.MaxValue)).ToList();
         carItems = new List<TrialCarItem>();
         // Only the first two cars are used, matching Item1 and Item2. With fewer locked cars, some
         // items keep their old sprite.

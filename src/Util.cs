@@ -120,7 +120,7 @@ public class Util
 
     public static float Str2Float(string str)
     {
-        return (!string.IsNullOrEmpty(str)) ? Convert.ToSingle(str) : 0;
+        return (!string.IsNullOrEmpty(str)) ? Convert.ToSingle(str, System.Globalization.CultureInfo.InvariantCulture) : 0;
     }
 
     public static int[] Str2IntArray(string str, char delimiter = ',')

@@ -74,6 +74,44 @@ public class CommonTests
     }
 
     [Fact]
+    public void EventManagerHandlerMayRemoveItselfWhileTheEventRuns()
+    {
+        string key = Guid.NewGuid().ToString();
+        Counter other = new Counter();
+        int once = 0;
+        Action self = null;
+        self = () => { once++; EventManager.Remove(key, self); };
+        EventManager.Add(key, self);
+        EventManager.Add(key, other.Hit);
+        EventManager.Trigger(key);
+        EventManager.Trigger(key);
+        Assert.Equal((1, 2), (once, other.hits));
+        EventManager.Remove(key, other.Hit);
+    }
+
+    class Single : MonoSingleton<Single>
+    {
+    }
+
+    class ReadsSingleInAwake : MonoBehaviour
+    {
+        void Awake() => _ = Single.Ins;
+    }
+
+    [Fact]
+    public void MonoSingletonReadBeforeItsOwnAwakeKeepsItsObject()
+    {
+        GameObject go = new GameObject("scene object");
+        go.SetActive(false);
+        go.AddComponent<ReadsSingleInAwake>();
+        Single single = go.AddComponent<Single>();
+        go.SetActive(true);
+        Assert.True(go);
+        Assert.Same(single, Single.Ins);
+        UnityEngine.Object.DestroyImmediate(go);
+    }
+
+    [Fact]
     public void UtilConvertsStringsAndSecondsAsTheTablesUseThem()
     {
         CultureInfo culture = CultureInfo.CurrentCulture;

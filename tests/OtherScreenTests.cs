@@ -221,7 +221,7 @@ public class OtherScreenTests
         P.iMaxLockedCarId = 1;
         P.buyCarsNum = new int[50];
         P.FreeGetCoinNum = claims;
-        P.FreeGetCoinTime = DateTime.Now.AddDays(-daysAgo).Day;
+        P.FreeGetCoinTime = (int)(DateTime.Today.AddDays(-daysAgo) - DateTime.MinValue).TotalDays;
         PageMgr.ShowPage<UIFreeMoney>();
         Assert.Equal(shown, Txt("UIFreeMoney/num"));
         Close<UIFreeMoney>();
@@ -238,7 +238,7 @@ public class OtherScreenTests
         decimal money = P.nOwnMoney;
         GameWorld.Tap("UIFreeMoney/Button");
         Assert.Equal(money + 100, P.nOwnMoney);
-        Assert.Equal((1, DateTime.Now.Day), (P.FreeGetCoinNum, P.FreeGetCoinTime));
+        Assert.Equal((1, (int)(DateTime.Today - DateTime.MinValue).TotalDays), (P.FreeGetCoinNum, P.FreeGetCoinTime));
         Program.Wait(0.3f);
         Assert.False(On("UIFreeMoney"));
     }
@@ -306,6 +306,15 @@ public class OtherScreenTests
         GameWorld.Tap("UIFeedback/CloseBtn");
         Program.Wait(0.3f);
         Assert.False(On("UIFeedback"));
+
+        // Shown again, it offers and pays what is owned now.
+        P.iOwnDaiBi = 3;
+        PageMgr.ShowPage<UIFeedback>();
+        Assert.Equal((3 * rate).ToString("N0", System.Globalization.CultureInfo.InvariantCulture), Txt("UIFeedback/moneyNum"));
+        GameWorld.Tap("UIFeedback/yesBtn");
+        Assert.Equal((0m, money + 15 * rate), (P.iOwnDaiBi, P.nOwnMoney));
+        Program.Wait(1.1f);
+        Close<UIFeedback>();
     }
 
     [Theory]

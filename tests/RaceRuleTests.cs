@@ -166,6 +166,20 @@ public class RaceRuleTests : IDisposable
         Assert.Equal(180, car.transform.eulerAngles.y, 2);
         Assert.Equal(new Vector3(-100, 0, -132), map.GetNextAutoPoint(7));
         Assert.Equal(Vector3.zero, map.GetNextAutoPoint(8));
+
+        // A finish road made of two meshes stands at the same place.
+        GameObject part = new GameObject("part");
+        part.AddComponent<MeshRenderer>();
+        part.transform.SetParent(Resources.Load<GameObject>("Road/zhongdian").transform);
+        try
+        {
+            Map(1);
+            Assert.Equal(new Vector3(-116, 0, -170), map.finishItem.transform.position);
+        }
+        finally
+        {
+            UnityEngine.Object.DestroyImmediate(part);
+        }
     }
 
     [Fact]
@@ -216,6 +230,18 @@ public class RaceRuleTests : IDisposable
             Assert.DoesNotContain("[UIGameEnd]", screen);
             PageMgr.ClosePage<UISpecialGift>();
         }, 11, 12);
+    }
+
+    [Fact]
+    public void AdScoreOfTenShowsTheInterstitialThenGoesOn()
+    {
+        Global.gPlayerData.iMapLevel = GameDefine.ShowAdvLevel;
+        int closed = 0;
+        for (int i = 0; i < 4; i++)
+        {
+            Global.gPlayerData.ChangeAdvScore(5, () => closed++);
+        }
+        Assert.Equal(4, closed);
     }
 
     static void AssertHint(bool down)
@@ -293,6 +319,26 @@ public class RaceRuleTests : IDisposable
             Assert.Contains("[UICountDown]", screen);
             Assert.DoesNotContain("[UITrial]", screen);
         }, 12);
+    }
+
+    [Fact]
+    public void TrialOffersEachLockedCarAlike()
+    {
+        WithLocked(() =>
+        {
+            int offered = 0;
+            for (int i = 0; i < 300; i++)
+            {
+                PageMgr.ShowPage<UITrial>();
+                Transform layout = UIRoot.Instance.transform.Find("UITrial/layout");
+                for (int item = 0; item < 2; item++)
+                {
+                    offered += layout.GetChild(item).Find("car").GetComponent<UnityEngine.UI.Image>().sprite.name == "UIAtlas/Cars/12" ? 1 : 0;
+                }
+            }
+            // Two of the 11 locked cars each time: the last one about 55 times in 300.
+            Assert.InRange(offered, 25, 90);
+        }, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12);
     }
 
     [Fact]

@@ -36,6 +36,7 @@ public class TableTests
             Assert.Equal(18.4f, tables.GetRoadDesc(2).speedmax);
             Assert.Equal(AudioType.BuyCar, tables.GetSoundDescList()[0].eType);
             Assert.Equal(0, tables.GetCarDesc(13).ID);
+            Assert.Equal(0.8f, Excel_Conf.GetConfigFloatValue(Excel_Conf.money_move_time));
         }
         finally
         {
