@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Garage (job 6) and tips (job 15), played through the host.
+/// Garage and tips, played through the host.
 /// </summary>
 public class GarageTests
 {

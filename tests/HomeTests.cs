@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Home page jobs (2 upgrades, 3 gift timer, 4 gift page, 7 no-coins page, 8 privacy/age), played through the host.
+/// Home page: upgrades, gift timer, gift page, no-coins page, privacy/age, played through the host.
 /// </summary>
 public class HomeTests
 {

@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// The race and its results played through the host as a player: start, drift, finish, fall, revive, unlock
-/// progress and the special gift (jobs 9-14).
+/// progress and the special gift.
 /// </summary>
 public class RaceTests
 {

@@ -182,7 +182,7 @@ public class TableTests
 }
 
 /// <summary>
-/// Save round trip, TimerMgr, GameInit's countdowns and SpinMgr's time away (job 17), in the game in this process.
+/// Save round trip, TimerMgr, GameInit's countdowns and SpinMgr's time away, in the game in this process.
 /// </summary>
 [Collection("game")]
 public class PlayerTimeTests
