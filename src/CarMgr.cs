@@ -291,12 +291,12 @@ public class CarMgr
 	{
 		// Requires a player car. Example: run length 300 after the start, DefaultFinishLength 200
 		// and LevelTotalLength 1000 give floor(50%) = 50. The result is capped at 100.
-		float cfg_curRunLength = m_CurCar.curRunLength - NewMapRoad.Inst().GetStartLength();
-		float cfg_RealTotalLen = cfg_curRunLength + NewMapRoad.Inst().DefaultFinishLength;
+		float runLength = m_CurCar.curRunLength - NewMapRoad.Inst().GetStartLength();
+		float realTotalLen = runLength + NewMapRoad.Inst().DefaultFinishLength;
 
 		float TotalLen = NewMapRoad.Inst().LevelTotalLength;
 
-		return Math.Min(100, Math.Floor(((cfg_RealTotalLen) / (TotalLen)) * 100.0f));
+		return Math.Min(100, Math.Floor(((realTotalLen) / (TotalLen)) * 100.0f));
 	}
 	public void setFinishState(bool state)
     {

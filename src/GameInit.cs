@@ -189,11 +189,10 @@ public class GameInit : MonoBehaviour
     /// <summary>
     /// 游戏后台待机做了分开处理
     /// </summary>
-    void OnApplicationPause(bool isFocus)
+    void OnApplicationPause(bool pauseStatus)
     {
-        // Unity passes true when the app pauses, so the else branch is the pause path despite the
-        // parameter name.
-        if (!isFocus)
+        // Unity passes true when the app pauses, so the else branch is the pause path.
+        if (!pauseStatus)
         {
             EventManager.Trigger(EventEnum.RefreshLineReward);
 

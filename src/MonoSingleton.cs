@@ -10,36 +10,36 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
     {
         get
         {
-            if (MonoSingleton<T>._ins == null)
+            if (_ins == null)
             {
-                MonoSingleton<T>._ins = GameObject.FindObjectOfType<T>();
+                _ins = GameObject.FindObjectOfType<T>();
                 // When more than one instance exists, this logs an error and returns the first one
                 // found, without marking it DontDestroyOnLoad.
                 if (GameObject.FindObjectsOfType<T>().Length > 1)
                 {
                     Debug.LogErrorFormat("{0}{1}", "More tran 1 ! type: ", typeof(T).Name);
-                    return MonoSingleton<T>._ins;
+                    return _ins;
                 }
-                if (MonoSingleton<T>._ins == null)
+                if (_ins == null)
                 {
                     //创建游戏对象 赋名字
                     GameObject go = new GameObject(typeof(T).Name);
                     //并且将脚本挂载上去
-                    MonoSingleton<T>._ins = go.AddComponent<T>();
+                    _ins = go.AddComponent<T>();
                     //保证地图切换时 唯一性
                     GameObject.DontDestroyOnLoad(go);
                 }
             }
-            return MonoSingleton<T>._ins;
+            return _ins;
         }
 
     }
     protected virtual void Awake()
     {
         // Ins may have found this instance already, when another script's Awake ran first.
-        if (MonoSingleton<T>._ins == null || MonoSingleton<T>._ins == this)
+        if (_ins == null || _ins == this)
         {
-            MonoSingleton<T>._ins = this as T;
+            _ins = this as T;
             this.gameObject.name = typeof(T).Name;
             GameObject.DontDestroyOnLoad(this.gameObject);
         }
@@ -55,9 +55,9 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
     {
         // Any destroyed instance clears the reference, so the next Ins call looks up or creates a
         // new one.
-        if (MonoSingleton<T>._ins)
+        if (_ins)
         {
-            MonoSingleton<T>._ins = null;
+            _ins = null;
         }
     }
 

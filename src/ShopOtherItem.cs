@@ -14,7 +14,7 @@ public class ShopOtherItem : ItemCell
 	private Text m_BuyText;
 
 	private ItemMgr.BuyTypeEnum curState;
-	private ItemMgr.Item carData;
+	private ItemMgr.Item itemData;
 
 	public override void Init(GameObject go)
 	{
@@ -38,23 +38,23 @@ public class ShopOtherItem : ItemCell
 	}
 
 	/// <summary>
-	/// 购买车辆
+	/// 购买道具
 	/// </summary>
 	private void onBuyClick()
 	{
 		SoundMgr.GetInstance().Play2DSound(AudioType.umenucl01);
 		// The price is checked before it is taken. Each purchase adds one to that item's owned
 		// count, and the first purchase creates the entry.
-		if (Global.gPlayerData.JudgeMoneyIsFull(carData.item.price))
+		if (Global.gPlayerData.JudgeMoneyIsFull(itemData.item.price))
 		{
-			Global.gPlayerData.ConsumeMoney(carData.item.price);
-			if (Global.gPlayerData.buyItemDic.ContainsKey(carData.item.ID))
+			Global.gPlayerData.ConsumeMoney(itemData.item.price);
+			if (Global.gPlayerData.buyItemDic.ContainsKey(itemData.item.ID))
 			{
-				Global.gPlayerData.buyItemDic[carData.item.ID] += 1;
+				Global.gPlayerData.buyItemDic[itemData.item.ID] += 1;
 			}
 			else
 			{
-				Global.gPlayerData.buyItemDic.Add(carData.item.ID, 1);
+				Global.gPlayerData.buyItemDic.Add(itemData.item.ID, 1);
 			}
 
 			// The list is redrawn so each cell picks up its new buy state.
@@ -70,17 +70,17 @@ public class ShopOtherItem : ItemCell
 	{
 		base.updateItem(index);
 		var pool = ItemMgr.GetInstance().GetItemList();
-		carData = pool[index];
+		itemData = pool[index];
 
 		// The name and description are format keys, filled with the item's level and value.
-		nameText.SetText(carData.item.name, carData.item.level.ToString());
-		descText.SetText(carData.item.desc, carData.item.value.ToString());
+		nameText.SetText(itemData.item.name, itemData.item.level.ToString());
+		descText.SetText(itemData.item.desc, itemData.item.value.ToString());
 
-		m_Icon.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/" + carData.item.icon);
+		m_Icon.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/" + itemData.item.icon);
 
-		m_numTxt.text = carData.item.value + "%";
-		decimal moneyData = carData.item.price;
-		curState = carData.curType;
+		m_numTxt.text = itemData.item.value + "%";
+		decimal moneyData = itemData.item.price;
+		curState = itemData.curType;
 
 		// Every widget is reset before the switch because the cell may have shown another item
 		// before.
@@ -90,7 +90,7 @@ public class ShopOtherItem : ItemCell
 		this.m_BuyText.gameObject.SetActive(false);
 		this.priceText.gameObject.SetActive(true);
 		this.lockText.gameObject.SetActive(false);
-		switch (carData.curType)
+		switch (itemData.curType)
 		{
 			case ItemMgr.BuyTypeEnum.CanBuy:
 				diamondIconImg.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/money");

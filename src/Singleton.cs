@@ -12,18 +12,18 @@ public abstract class Singleton<T> where T : Singleton<T>
     {
         get
         {
-            if (Singleton<T>._ins == null)
+            if (_ins == null)
             {
-                ConstructorInfo[] GetCtorInfos = typeof(T).GetConstructors(BindingFlags.Instance | BindingFlags.NonPublic);
-                ConstructorInfo ParameterlessCtorInfo = Array.Find(GetCtorInfos, c => c.GetParameters().Length == 0);
+                ConstructorInfo[] ctors = typeof(T).GetConstructors(BindingFlags.Instance | BindingFlags.NonPublic);
+                ConstructorInfo parameterlessCtor = Array.Find(ctors, c => c.GetParameters().Length == 0);
                 // If T only has public or parameterised constructors, nothing is created and Ins
                 // stays null.
-                if (ParameterlessCtorInfo != null)
+                if (parameterlessCtor != null)
                 {
-                    Singleton<T>._ins = ParameterlessCtorInfo.Invoke(null) as T;
+                    _ins = parameterlessCtor.Invoke(null) as T;
                 }
             }
-            return Singleton<T>._ins;
+            return _ins;
         }
     }
 }

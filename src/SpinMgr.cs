@@ -41,9 +41,9 @@ public class SpinMgr
 		}
 
 		long lastTime = Global.gPlayerData.LastOffLineTime.Ticks;
-		long offTime = DateTime.Now.Ticks;
+		long nowTicks = DateTime.Now.Ticks;
 		// Whole seconds since LastOffLineTime.
-		int count = (int)((offTime - lastTime) / TimeSpan.TicksPerSecond);
+		int count = (int)((nowTicks - lastTime) / TimeSpan.TicksPerSecond);
 		long max = GameDefine.SPIN_MaxIntervalTimes;
 		if (lastTime > 0 && Global.gPlayerData.SpinRewardNum < maxLuckDrawNum && count > max)
 		{

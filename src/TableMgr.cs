@@ -182,7 +182,7 @@ namespace Game
             return m_SoundList;
         }
 
-        public TranslationDesc GetTranslationDescDesc(string key)
+        public TranslationDesc GetTranslationDesc(string key)
         {
             return m_TranslationList.Find(p => p.key == key);
         }

@@ -51,7 +51,7 @@ public class UICar : MonoBehaviour
         // 24 degrees per second gives one full turn every 15 s, the sum of the six band durations
         // (1+5.5+1+1+5.5+1).
         rotationSpeed = 24;
-        int id = MonoSingleton<DataMgr>.Ins.GetCarAttribute().GetCarModelId();
+        int id = DataMgr.Ins.GetCarAttribute().GetCarModelId();
         if (m_CarModel != null)
         {
             Destroy(m_CarModel);

@@ -88,11 +88,11 @@ public class UIFreeBonus : UIPage
             total += list[i].weigth;
         }
         int r = UnityEngine.Random.Range(0, total);
-        int index = 0;
+        int weightSum = 0;
         for (int i = 0; i < list.Count; i++)
         {
-            index += list[i].weigth;
-            if (r < index)
+            weightSum += list[i].weigth;
+            if (r < weightSum)
             {
                 return list[i].id;
             }
@@ -105,9 +105,9 @@ public class UIFreeBonus : UIPage
         AdsMgr.ins.RequestRewardVideoAd(() => OnRewardResult(true));
     }
 
-    private void OnRewardResult(bool obj)
+    private void OnRewardResult(bool isSuccess)
     {
-        if (obj)
+        if (isSuccess)
         {
             // Must be set before closing, because Hide reads it to decide whether to show the
             // hint.

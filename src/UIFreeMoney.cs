@@ -41,9 +41,9 @@ public class UIFreeMoney : UIPage
         AdsMgr.ins.RequestRewardVideoAd(() => OnRewardResult(true));
     }
 
-    private void OnRewardResult(bool obj)
+    private void OnRewardResult(bool isSuccess)
     {
-        if (obj)
+        if (isSuccess)
         {
             GetReward();
             PageMgr.ClosePage<UIFreeMoney>();

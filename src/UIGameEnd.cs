@@ -93,7 +93,7 @@ public class UIGameEnd : UIPage
 
     private void RefreshCoinText()
     {
-        RegistCompent<Text>("coinTop/value").text = MonoSingleton<DataMgr>.Ins.coin.ToString();
+        RegistCompent<Text>("coinTop/value").text = DataMgr.Ins.coin.ToString();
     }
 
     private void OnClickContinue(string str)
@@ -113,17 +113,17 @@ public class UIGameEnd : UIPage
     /// Continue stays disabled until the count finishes, so the money effect cannot start
     /// mid-count.
     /// </summary>
-    private IEnumerator CorCoinCount(bool flag)
+    private IEnumerator CorCoinCount(bool isWin)
     {
         btnContinue.interactable = false;
-        maxCoin = flag ? coinWin : coinLose;
+        maxCoin = isWin ? coinWin : coinLose;
         curCoin = 0;
         btnContinue.transform.Find("value").GetComponent<Text>().text = curCoin.ToString();
         while (maxCoin > 0)
         {
             maxCoin -= 1;
             curCoin += 1;
-            ++(MonoSingleton<DataMgr>.Ins.coin);
+            ++(DataMgr.Ins.coin);
             btnContinue.transform.Find("value").GetComponent<Text>().text = curCoin.ToString();
             yield return new WaitForEndOfFrame();
         }
@@ -144,7 +144,7 @@ public class UIGameEnd : UIPage
         // home.
         if (lastMapId != 1)
         {
-            var tempLst = MonoSingleton<DataMgr>.Ins.carAttributes.FindAll(pre);
+            var tempLst = DataMgr.Ins.carAttributes.FindAll(pre);
             // Sorted by ascending unlockCount, so the first car whose requirement is not yet
             // passed is the one whose progress is shown.
             tempLst.Sort(delegate(CarAttribute a, CarAttribute b)

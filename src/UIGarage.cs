@@ -61,17 +61,17 @@ public class UIGarage : UIPage
 
     private void RefreshCoinsText()
     {
-        transform.Find("coin/value").GetComponent<Text>().text = string.Format("{0}", MonoSingleton<DataMgr>.Ins.coin);
+        transform.Find("coin/value").GetComponent<Text>().text = string.Format("{0}", DataMgr.Ins.coin);
     }
 
     private void ChangeCars(int id)
     {
         // Selecting the model already shown skips recreating the car and preview.
-        if (MonoSingleton<DataMgr>.Ins.lastCarModelId == id)
+        if (DataMgr.Ins.lastCarModelId == id)
         {
             return;
         }
-        MonoSingleton<DataMgr>.Ins.lastCarModelId = id;
+        DataMgr.Ins.lastCarModelId = id;
         CarMgr.GetInstance().CreateCar();
         m_CarRoot.ShowCarModel();
     }
@@ -101,22 +101,22 @@ public class UIGarage : UIPage
 
     private void RefreshContentItem(int id)
     {
-        var cQuality = MonoSingleton<DataMgr>.Ins.GetCarAttribute(id);
+        var carAttribute = DataMgr.Ins.GetCarAttribute(id);
         Transform itemRoot = content.GetChild(id - 1);
-        itemRoot.Find("car").GetComponent<Image>().sprite = cQuality.GetSpriteByLevel();
-        if (cQuality.isUnlock == false)
+        itemRoot.Find("car").GetComponent<Image>().sprite = carAttribute.GetSpriteByLevel();
+        if (carAttribute.isUnlock == false)
         {
-            itemRoot.Find("coinUnlock").gameObject.SetActive(cQuality.carUnlockType == CarUnlockType.Coin);
-            itemRoot.Find("videoUnlock").gameObject.SetActive(cQuality.carUnlockType == CarUnlockType.Video);
-            itemRoot.Find("giftUnlock").gameObject.SetActive(cQuality.carUnlockType == CarUnlockType.Gift);
-            itemRoot.Find("levelUnlock").gameObject.SetActive(cQuality.carUnlockType == CarUnlockType.Level);
-            if (cQuality.carUnlockType == CarUnlockType.Coin)
+            itemRoot.Find("coinUnlock").gameObject.SetActive(carAttribute.carUnlockType == CarUnlockType.Coin);
+            itemRoot.Find("videoUnlock").gameObject.SetActive(carAttribute.carUnlockType == CarUnlockType.Video);
+            itemRoot.Find("giftUnlock").gameObject.SetActive(carAttribute.carUnlockType == CarUnlockType.Gift);
+            itemRoot.Find("levelUnlock").gameObject.SetActive(carAttribute.carUnlockType == CarUnlockType.Level);
+            if (carAttribute.carUnlockType == CarUnlockType.Coin)
             {
-                itemRoot.Find("coinUnlock/textValue").GetComponent<Text>().text = cQuality.unlockCount.ToString();
+                itemRoot.Find("coinUnlock/textValue").GetComponent<Text>().text = carAttribute.unlockCount.ToString();
             }
-            else if (cQuality.carUnlockType == CarUnlockType.Level)
+            else if (carAttribute.carUnlockType == CarUnlockType.Level)
             {
-                itemRoot.Find("levelUnlock/textValue").GetComponent<Text>().text = string.Format("通过关卡{0}解锁", cQuality.unlockCount.ToString());
+                itemRoot.Find("levelUnlock/textValue").GetComponent<Text>().text = string.Format("通过关卡{0}解锁", carAttribute.unlockCount.ToString());
             }
             itemRoot.Find("lock").gameObject.SetActive(true);
             itemRoot.Find("select").gameObject.SetActive(false);
@@ -128,7 +128,7 @@ public class UIGarage : UIPage
             itemRoot.Find("giftUnlock").gameObject.SetActive(false);
             itemRoot.Find("levelUnlock").gameObject.SetActive(false);
             itemRoot.Find("lock").gameObject.SetActive(false);
-            itemRoot.Find("select").gameObject.SetActive(MonoSingleton<DataMgr>.Ins.curCarId == id);
+            itemRoot.Find("select").gameObject.SetActive(DataMgr.Ins.curCarId == id);
         }
     }
 
@@ -137,24 +137,24 @@ public class UIGarage : UIPage
         // Strips the 4-character "Item" prefix. For example, "Item7" gives id 7, which maps to
         // child index 6.
         int id = int.Parse(str.Substring(4, str.Length - 4));
-        CarAttribute cQuality = MonoSingleton<DataMgr>.Ins.GetCarAttribute(id);
+        CarAttribute carAttribute = DataMgr.Ins.GetCarAttribute(id);
         Transform itemRoot = content.GetChild(id - 1);
-        if (cQuality.isUnlock == false)
+        if (carAttribute.isUnlock == false)
         {
-            if (cQuality.carUnlockType == CarUnlockType.Coin)
+            if (carAttribute.carUnlockType == CarUnlockType.Coin)
             {
                 // Coins are deducted only when the balance covers the price. Otherwise the
                 // no-coins page opens, so the balance never goes negative here.
-                if (MonoSingleton<DataMgr>.Ins.coin >= cQuality.unlockCount)
+                if (DataMgr.Ins.coin >= carAttribute.unlockCount)
                 {
-                    MonoSingleton<DataMgr>.Ins.coin = MonoSingleton<DataMgr>.Ins.coin - cQuality.unlockCount;
-                    cQuality.isUnlock = true;
+                    DataMgr.Ins.coin -= carAttribute.unlockCount;
+                    carAttribute.isUnlock = true;
                     EventManager.Trigger(EventEnum.RefreshCoinText);
                     // The garage list is refreshed after unlocking so the lock and price badges
                     // disappear immediately.
                     EventManager.Trigger(EventEnum.RefreshCarGarageContent);
                     PageMgr.ShowPage<UINewNewCar>();
-                    EventManager.Trigger<int>(EventEnum.RefreshNewNewCar, cQuality.carId);
+                    EventManager.Trigger<int>(EventEnum.RefreshNewNewCar, carAttribute.carId);
                 }
                 else
                 {
@@ -162,15 +162,15 @@ public class UIGarage : UIPage
                     PageMgr.ShowPage<UITips>("金币不足!");
                 }
             }
-            else if (cQuality.carUnlockType == CarUnlockType.Video)
+            else if (carAttribute.carUnlockType == CarUnlockType.Video)
             {
-                UnlockByVideo(cQuality.carId);
+                UnlockByVideo(carAttribute.carId);
             }
-            else if (cQuality.carUnlockType == CarUnlockType.Level)
+            else if (carAttribute.carUnlockType == CarUnlockType.Level)
             {
-                PageMgr.ShowPage<UITips>(string.Format("通过关卡{0}解锁 !", cQuality.unlockCount.ToString()));
+                PageMgr.ShowPage<UITips>(string.Format("通过关卡{0}解锁 !", carAttribute.unlockCount.ToString()));
             }
-            else if (cQuality.carUnlockType == CarUnlockType.Gift)
+            else if (carAttribute.carUnlockType == CarUnlockType.Gift)
             {
                 PageMgr.ShowPage<UITips>("通过特殊礼包获取");
             }
@@ -179,8 +179,8 @@ public class UIGarage : UIPage
         {
             // Only unlocked cars can be selected. The car id and its model id are stored
             // separately.
-            MonoSingleton<DataMgr>.Ins.curCarId = id;
-            ChangeCars(cQuality.GetCarModelId());
+            DataMgr.Ins.curCarId = id;
+            ChangeCars(carAttribute.GetCarModelId());
             EventManager.Trigger(EventEnum.RefreshCarGarageContent);
         }
     }
@@ -200,7 +200,7 @@ public class UIGarage : UIPage
     {
         // Reads the pending id once so the same car is unlocked and announced.
         int currentUnlockId = unlockId;
-        var carAttribute = MonoSingleton<DataMgr>.Ins.GetCarAttribute(currentUnlockId);
+        var carAttribute = DataMgr.Ins.GetCarAttribute(currentUnlockId);
         carAttribute.isUnlock = true;
         EventManager.Trigger(EventEnum.RefreshCarGarageContent);
         PageMgr.ShowPage<UINewNewCar>();

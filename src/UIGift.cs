@@ -63,8 +63,8 @@ public class UIGift : UIPage
         // carId comes from the RefreshGiftBoxCar event and stays -1 until that event fires, so a
         // claim relies on it having fired.
         carId = id;
-        var temScript = MonoSingleton<DataMgr>.Ins.GetCarAttribute(id);
-        Sprite sprite = temScript.GetCarModelDefaultSprite();
+        var carAttribute = DataMgr.Ins.GetCarAttribute(id);
+        Sprite sprite = carAttribute.GetCarModelDefaultSprite();
         Image img = RegistCompent<Image>("car");
         img.sprite = sprite;
     }
@@ -92,10 +92,10 @@ public class UIGift : UIPage
         // Unlocks only after the rewarded video completes. The pop-up closes before the new-car
         // page opens over it.
         PageMgr.ClosePage(this);
-        CarAttribute cP = MonoSingleton<DataMgr>.Ins.GetCarAttribute(carId);
-        cP.isUnlock = true;
+        CarAttribute carAttribute = DataMgr.Ins.GetCarAttribute(carId);
+        carAttribute.isUnlock = true;
         PageMgr.ShowPage<UINewNewCar>();
-        EventManager.Trigger(EventEnum.RefreshNewNewCar, cP.carId);
+        EventManager.Trigger(EventEnum.RefreshNewNewCar, carAttribute.carId);
         UIHome.Ins.OnRefreshGiftBoxStatus();
     }
     #endregion

@@ -126,11 +126,11 @@ public class UIHome : UIPage
         CarAttribute carAttribute = DataMgr.Ins.GetCarAttribute();
         // Cost is level × 50 + 60. For example, speedLevel 2 costs 160 coins, and level 0 costs
         // 60. RefreshCarAttribute shows the same formula on the button.
-        int delData = 60;
-        int AddData = 50;
+        int baseCost = 60;
+        int costPerLevel = 50;
         if (type == CarAttributeType.Speed)
         {
-            int n = carAttribute.speedLevel * AddData + delData;
+            int n = carAttribute.speedLevel * costPerLevel + baseCost;
             if (DataMgr.Ins.coin >= n)
             {
                 DataMgr.Ins.coin -= n;
@@ -139,7 +139,7 @@ public class UIHome : UIPage
         }
         else if (type == CarAttributeType.Force)
         {
-            int n = carAttribute.forceLevel * AddData + delData;
+            int n = carAttribute.forceLevel * costPerLevel + baseCost;
             if (DataMgr.Ins.coin >= n)
             {
                 DataMgr.Ins.coin -= n;
@@ -148,7 +148,7 @@ public class UIHome : UIPage
         }
         else if (type == CarAttributeType.Balance)
         {
-            int n = carAttribute.balanceLevel * AddData + delData;
+            int n = carAttribute.balanceLevel * costPerLevel + baseCost;
             if (DataMgr.Ins.coin >= n)
             {
                 DataMgr.Ins.coin -= n;
@@ -300,8 +300,8 @@ public class UIHome : UIPage
         CarAttribute carAttribute = DataMgr.Ins.GetCarAttribute();
         // The car model can change after an upgrade, so it is checked on every row refresh.
         ChangeCars(carAttribute.GetCarModelId());
-        int delData = 60;
-        int AddData = 50;
+        int baseCost = 60;
+        int costPerLevel = 50;
         if (type == CarAttributeType.Speed)
         {
             int level = carAttribute.speedLevel;
@@ -311,7 +311,7 @@ public class UIHome : UIPage
                 // Lights one marker per attribute step. At car level 4 every marker is lit.
                 trans.GetChild(i).gameObject.SetActive((i <= level - 1) || (carAttribute.level == 4));
             }
-            int n = carAttribute.speedLevel * AddData + delData;
+            int n = carAttribute.speedLevel * costPerLevel + baseCost;
             speedTransform.Find("btnUpgrade/value").GetComponent<Text>().text = n.ToString();
             // 6 is the per-attribute cap. At the cap only the max badge shows.
             if (carAttribute.speedLevel < 6)
@@ -359,7 +359,7 @@ public class UIHome : UIPage
             {
                 trans.GetChild(i).gameObject.SetActive((i <= level - 1) || (carAttribute.level == 4));
             }
-            int n = carAttribute.forceLevel * AddData + delData;
+            int n = carAttribute.forceLevel * costPerLevel + baseCost;
             forceTransform.Find("btnUpgrade/value").GetComponent<Text>().text = n.ToString();
             if (carAttribute.forceLevel < 6)
             {
@@ -399,7 +399,7 @@ public class UIHome : UIPage
             {
                 trans.GetChild(i).gameObject.SetActive((i <= level - 1) || (carAttribute.level == 4));
             }
-            int n = carAttribute.balanceLevel * AddData + delData;
+            int n = carAttribute.balanceLevel * costPerLevel + baseCost;
             balanceTransform.Find("btnUpgrade/value").GetComponent<Text>().text = n.ToString();
             if (carAttribute.balanceLevel < 6)
             {

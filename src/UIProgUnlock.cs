@@ -72,14 +72,14 @@ public class UIProgUnlock : UIPage
 
     void OnRefreshProg(float prog)
     {
-        LoadingMgr.Inst.StartCoroutine(CorRrefreshProg(prog));
+        LoadingMgr.Inst.StartCoroutine(CorRefreshProg(prog));
     }
 
     /// <summary>
     /// Counts up from 0 to prog × 100, one percent per frame. For example, 0.45 counts to 45% and
     /// leaves the carBlock overlay filled to 0.55.
     /// </summary>
-    System.Collections.IEnumerator CorRrefreshProg(float prog)
+    System.Collections.IEnumerator CorRefreshProg(float prog)
     {
         int cur=0;
         // The cast truncates: prog 0.999 gives 99, and 0 or less draws nothing.

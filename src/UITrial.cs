@@ -58,27 +58,27 @@ public class UITrial : UIPage
     public override void Refresh()
     {
         base.Refresh();
-        var trialCarts = DataMgr.Ins.carAttributes.FindAll((item) => {
+        var trialCars = DataMgr.Ins.carAttributes.FindAll((item) => {
             if (item.isUnlock == false)
                 return true;
             else
                 return false;
         });
         // Shuffled by one random key per car, so every order is equally likely.
-        trialCarts = trialCarts.OrderBy((item) => UnityEngine.Random.Range(0, int.MaxValue)).ToList();
+        trialCars = trialCars.OrderBy((item) => UnityEngine.Random.Range(0, int.MaxValue)).ToList();
         carItems = new List<TrialCarItem>();
         // Only the first two cars are used, matching Item1 and Item2. With fewer locked cars, some
         // items keep their old sprite.
-        for (int i=0;i< trialCarts.Count; i++)
+        for (int i=0;i< trialCars.Count; i++)
         {
             if (i > 1)
                 break;
             TrialCarItem item = new TrialCarItem();
             // Range(1, 5) yields a level from 1 to 4.
             var lvRandom = UnityEngine.Random.Range(1, 5);
-            item.carId = DataMgr.Ins.GetCarAttribute(trialCarts[i].carId).GetCarModelId(lvRandom);
+            item.carId = DataMgr.Ins.GetCarAttribute(trialCars[i].carId).GetCarModelId(lvRandom);
             var child = layout.GetChild(i);
-            child.Find("car").GetComponent<Image>().sprite = DataMgr.Ins.GetCarAttribute(trialCarts[i].carId).GetSpriteByLevel(lvRandom);
+            child.Find("car").GetComponent<Image>().sprite = DataMgr.Ins.GetCarAttribute(trialCars[i].carId).GetSpriteByLevel(lvRandom);
             carItems.Add(item);
         }
     }

@@ -211,14 +211,14 @@ public class UIWheelsurf : UIPage
         Debug.Log("获得的奖励ID"+rewardId);
         float time = 0.5f;
         int radius = 3;
-        int itemNum = 360 / prizeList.Count; //每一格的角度范围
-        float tweenduion = time * (radius + itemNum/360);
-        float to = (rewardId + 12 - 1) * itemNum;
+        int itemAngle = 360 / prizeList.Count; //每一格的角度范围
+        float tweenDuration = time * (radius + itemAngle/360);
+        float to = (rewardId + 12 - 1) * itemAngle;
 
         float number = 0f; //当前计算的角度
         m_IsComplete = false;
         
-        DOTween.To(()=>number, x => number = x, to, tweenduion)
+        DOTween.To(()=>number, x => number = x, to, tweenDuration)
             .SetEase(Ease.InOutSine)
             .OnUpdate(()=> 
             {

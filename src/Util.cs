@@ -15,7 +15,7 @@ public class Util
     /// <returns></returns>
     public static string GetTransLationText(string key,string formatStr = null)
     {
-        TranslationDesc desc = Game.TableMgr.GetInstance().GetTranslationDescDesc(key);
+        TranslationDesc desc = Game.TableMgr.GetInstance().GetTranslationDesc(key);
         string languageText = null;
         if (LoadingMgr.Inst.CurLanguageType == SystemLanguage.Chinese)
         {
@@ -75,23 +75,23 @@ public class Util
         return curTimeStr;
     }
 
-    public static string ChageSecondsToMinutes(int Scened)
+    public static string ChageSecondsToMinutes(int seconds)
     {
         string Minutestr = string.Empty;
-        int Minute = Scened / 60;
-        int Sencond = Scened % 60;
+        int Minute = seconds / 60;
+        int Second = seconds % 60;
 
-        return $"{Minute:D2}:{Sencond:D2}";
+        return $"{Minute:D2}:{Second:D2}";
     }
 
-    public static string ChageSecondsbyMinutes(int Scened)
+    public static string ChageSecondsbyMinutes(int seconds)
     {
         string Minutestr = string.Empty;
-        int Hourt = Scened / 3600;
-        int Minute =(Scened %3600) / 60;
-        int Sencond = Scened % 60;
+        int Hour = seconds / 3600;
+        int Minute =(seconds %3600) / 60;
+        int Second = seconds % 60;
 
-        return $"{Hourt:D2}:{Minute:D2}:{Sencond:D2}";
+        return $"{Hour:D2}:{Minute:D2}:{Second:D2}";
     }
 
 
@@ -179,7 +179,7 @@ public class Util
     /// <returns></returns>
     public static string GetTranslationStr(string key,string formatStr = null)
     {
-        TranslationDesc desc = Game.TableMgr.GetInstance().GetTranslationDescDesc(key);
+        TranslationDesc desc = Game.TableMgr.GetInstance().GetTranslationDesc(key);
         string languageText = null;
         if (LoadingMgr.Inst.CurLanguageType == SystemLanguage.Chinese)
         {
