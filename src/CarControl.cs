@@ -352,8 +352,7 @@ public class CarControl : MonoBehaviour
 
     private void ExecuteState()
     {
-        CarState eState = m_eState;
-        switch (eState)
+        switch (m_eState)
         {
             case CarState.Invalid:
                 EnterInvalidState();
@@ -382,8 +381,7 @@ public class CarControl : MonoBehaviour
     // update
     protected virtual void Simulate(float fDeltaTime)
     {
-        CarState eState = m_eState;
-        switch (eState)
+        switch (m_eState)
         {
             case CarState.Move:
                 SimulateMoveState(fDeltaTime);
@@ -1105,19 +1103,18 @@ public class CarControl : MonoBehaviour
             {
                 if (tfTran.name == sName)
                 {
-                    Transform carMesh = tfTran;
-                    if (carMesh != null)
+                    if (tfTran != null)
                     {
                         CarWheelType wheelType = CarWheelType.Left;
 
                         // Any name containing R counts as a right wheel, which includes both back
                         // wheels.
-                        if (carMesh.name.Contains("R"))
+                        if (tfTran.name.Contains("R"))
                         {
                             wheelType = CarWheelType.Right;
                         }
 
-                        CarWheel wheel = carMesh.gameObject.AddMissingComponent<CarWheel>();
+                        CarWheel wheel = tfTran.gameObject.AddMissingComponent<CarWheel>();
                         wheel.Init(m_fCurMoveSpeed, wheelType);
 
                         m_ListWheel.Add(wheel);

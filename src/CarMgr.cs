@@ -222,7 +222,7 @@ public class CarMgr
 		// at once.
 		if (isTest)
         {
-			m_CurCar = CarCtrl as CarControl;
+			m_CurCar = CarCtrl;
         }
         else
         {

@@ -14,8 +14,7 @@ public class InputHelper : MonoBehaviour
     {
         get
         {
-            Touch[] t = GetTouches().ToArray();
-            return t;
+            return GetTouches().ToArray();
         }
     }
 

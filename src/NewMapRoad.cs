@@ -209,7 +209,7 @@ public class NewMapRoad
 #if UNITY_EDITOR
         Debug.LogWarning("reward=" + roaddesc.reward + "----" + strength);
 #endif
-        return strength * 3 * (decimal) roaddesc.reward;
+        return strength * 3 * roaddesc.reward;
     }
 
     public decimal GetCurMapFailReward()
@@ -449,8 +449,7 @@ public class NewMapRoad
         }
 
         mapGrids.Add(new FinalMapGrid(lastGrid, GameDefine.FinalGridMinWidth, GameDefine.FinalGridMinWidth));
-        MapInfo mapData = new MapInfo(roadinfo.sceneColor, "zhongdian", mapGrids);
-        return mapData;
+        return new MapInfo(roadinfo.sceneColor, "zhongdian", mapGrids);
     }
 
     public static MapInfo CreateEditorGroupGrid(int groupId, int sceneTypeId)
@@ -461,8 +460,7 @@ public class NewMapRoad
         int gridTotal = 1, i = 1;
         CreateGroupGrid(mapGrids, ref lastGrid, ref grid, ref gridTotal, i, groupId);
 
-        MapInfo mapData = new MapInfo(sceneTypeId, "zhongdian", mapGrids);
-        return mapData;
+        return new MapInfo(sceneTypeId, "zhongdian", mapGrids);
     }
 
     private static void CreateGroupGrid(List<MapGrid> mapGrids, ref MapGrid lastGrid, ref MapGrid grid,

@@ -70,7 +70,7 @@ public class UIEndFight : UIPage {
             // 150 diamonds.
             Global.gPlayerData.ChangeDiamond(decimal.ToInt32(curMoney)*doubleNum);
 
-            MoneyEffectMgr.GetInstance().ShowMoneyEffect((Vector2)GetCurrency().DiamondTrans.position, MoneyType.Diamond);
+            MoneyEffectMgr.GetInstance().ShowMoneyEffect(GetCurrency().DiamondTrans.position, MoneyType.Diamond);
         }
         else
         {
@@ -112,7 +112,7 @@ public class UIEndFight : UIPage {
             // On a win the page is not closed here. It closes when MoneyEffectPlayComplete fires
             // after the diamond effect. A loss closes straight away.
             Global.gPlayerData.ChangeDiamond(decimal.ToInt32(curMoney));
-            MoneyEffectMgr.GetInstance().ShowMoneyEffect((Vector2)GetCurrency().DiamondTrans.position, MoneyType.Diamond);
+            MoneyEffectMgr.GetInstance().ShowMoneyEffect(GetCurrency().DiamondTrans.position, MoneyType.Diamond);
         }
         else
         {
@@ -140,7 +140,7 @@ public class UIEndFight : UIPage {
         bool isWin = (bool)m_data;
         m_LevelText.SetText("Level", Global.gPlayerData.iMapLevel.ToString());
         // curMoney is read before the level is advanced below.
-        curMoney = (decimal)NewMapRoad.Inst().GetCurMaplRewardDiamonds();
+        curMoney = NewMapRoad.Inst().GetCurMaplRewardDiamonds();
         m_RewardText.SetText("GetReward");
        
         m_MoneyText.gameObject.SetActive(true);

@@ -62,8 +62,7 @@ public class UIExchange : UIPage
                 newStr += cs[i];
             }
         }
-        str = newStr;
-        CurDaiBi = Util.Str2Decimal(str);
+        CurDaiBi = Util.Str2Decimal(newStr);
         if (CurDaiBi <= 0)
         {
             CurDaiBi = 1;

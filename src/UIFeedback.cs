@@ -80,8 +80,7 @@ public class UIFeedback : UIPage
 
         string daibi_str = ExtendTool.GetFormatCoin(daiBiNum, 0);
         string money_str = ExtendTool.GetFormatCoin(money, 0);
-        Text txt = RegistCompent<Text>("Desc2");
-        ExtendTool.SetText(txt, "recycleDesc2", daibi_str, money_str);
+        ExtendTool.SetText(RegistCompent<Text>("Desc2"), "recycleDesc2", daibi_str, money_str);
         RegistCompent<Text>("moneyNum").text = money_str;
         RegistCompent<Text>("daibiNum").text = daibi_str;
     }

@@ -79,10 +79,10 @@ public class UIFreeMoney : UIPage
             Global.gPlayerData.FreeGetCoinNum = 0;
         }
 
-        float num = (float)Global.gPlayerData.FreeGetCoinNum;
+        float claimCount = Global.gPlayerData.FreeGetCoinNum;
 
         decimal result = PowerUpMgr.getShopPirce(PowerUpMgr.getShopLockCarId());
-        int i = (int)Mathf.Floor(num / 2f);
+        int i = (int)Mathf.Floor(claimCount / 2f);
         if (i > 0)
         {
             float[] range = new float[] { 0.5f, 0.3f };
@@ -91,8 +91,7 @@ public class UIFreeMoney : UIPage
             // From the third pair of claims on, the index stays at the last rate.
             indx = Mathf.Min(indx, (range.Length - 1));
 
-            var scale = range[indx];
-            result *= (decimal)scale;
+            result *= (decimal)range[indx];
         }
         return result;
     }

@@ -103,8 +103,7 @@ public class UIFreeUp : UIPage
         // Diamonds are checked, then consumed, then the upgrade is applied. On a shortage only a
         // tip is shown and the page stays open.
         int want = GameDefine.FreeUpGradeCarDiamond;
-        bool can = Global.gPlayerData.JudgeDiamondIsFull(want);
-        if (can)
+        if (Global.gPlayerData.JudgeDiamondIsFull(want))
         {
             Global.gPlayerData.ConsumeDiamond(want);
             UpdateReward();
@@ -150,8 +149,7 @@ public class UIFreeUp : UIPage
 
     private void InitUI()
     {
-        int diamond = GameDefine.FreeUpGradeCarDiamond;
-        _DiamondText.text = diamond.ToString();
+        _DiamondText.text = GameDefine.FreeUpGradeCarDiamond.ToString();
     }
 
     public override void Active()

@@ -183,7 +183,7 @@ public class UIGameEnd : UIPage
                 EventManager.Trigger(EventEnum.RefreshCarProgUnlockId, item.carId);
                 // Progress is cleared levels over required levels. For example, 3 levels cleared
                 // toward a car unlocked at 5 gives 0.6.
-                EventManager.Trigger<float>(EventEnum.RefreshCarProgUnlockProg, (float)((curMapId - 1)) / (float)item.unlockCount);
+                EventManager.Trigger<float>(EventEnum.RefreshCarProgUnlockProg, (float)(curMapId - 1) / item.unlockCount);
                 break;
             }
             // With no locked level-type cars left, the special gift or home follows, as when every

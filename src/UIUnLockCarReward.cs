@@ -72,9 +72,7 @@ public class UIUnLockCarReward : UIPage
 
     void RefreshUI()
     {
-        int num = Global.gPlayerData.iMaxLockedCarId;
-
-        CarDesc cdesc = Game.TableMgr.GetInstance().GetCarDesc(num);
+        CarDesc cdesc = Game.TableMgr.GetInstance().GetCarDesc(Global.gPlayerData.iMaxLockedCarId);
         bool isGet = cdesc.diamond>0;
 
         m_GetButton.gameObject.SetActive(isGet);

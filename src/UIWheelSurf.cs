@@ -135,7 +135,7 @@ public class UIWheelsurf : UIPage
             Global.gPlayerData.LastOffLineTime = DateTime.Now;
             if (Global.gPlayerData.SpinFreeTime <= 0)
             {
-                Global.gPlayerData.SpinFreeTime =(float)GameDefine.SPIN_MaxIntervalTimes;  
+                Global.gPlayerData.SpinFreeTime = GameDefine.SPIN_MaxIntervalTimes;  
             }
             
             StartDraw();
@@ -196,9 +196,8 @@ public class UIWheelsurf : UIPage
     {
         System.Random ran = new System.Random();
         int RandKey = ran.Next(0, weight);
-        int i = prizeList.Count;
         int value = 0;
-        for (int j = 0; j < i; j++)
+        for (int j = 0; j < prizeList.Count; j++)
         {
             value += prizeList[j].weight;
             if (RandKey < value)

@@ -77,7 +77,6 @@ public class Util
 
     public static string ChageSecondsToMinutes(int seconds)
     {
-        string Minutestr = string.Empty;
         int Minute = seconds / 60;
         int Second = seconds % 60;
 
@@ -86,7 +85,6 @@ public class Util
 
     public static string ChageSecondsbyMinutes(int seconds)
     {
-        string Minutestr = string.Empty;
         int Hour = seconds / 3600;
         int Minute =(seconds %3600) / 60;
         int Second = seconds % 60;
