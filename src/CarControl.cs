@@ -555,7 +555,7 @@ public class CarControl : MonoBehaviour
         {
             // Revival is offered only from map level 15 and 40 progress onward. Otherwise death
             // goes straight to the ad step.
-            if (Global.gPlayerData.iMapLevel >= 15 && CarMgr.GetInstance().getcurProgress() >= 40)
+            if (Global.gPlayerData.iMapLevel >= GameDefine.Resurgence_Start_Level && CarMgr.GetInstance().getcurProgress() >= GameDefine.Resurgence_Start_Rate)
             {
                 PageMgr.ShowPage<UIResurgence>(m_DieGridIndex);
             }
@@ -1202,7 +1202,7 @@ public class CarControl : MonoBehaviour
         UIRoot.Instance.EnableEventSystem(true);
         UIRoot.Instance.EnableUICamera(true);
 
-        yield return new WaitForSeconds(2.4f);
+        yield return new WaitForSeconds(GameDefine.Victory_Page_Duration);
         DelayShowEffect();
     }
 

@@ -71,10 +71,10 @@ public class GameDefine
     /// </summary>
     public static int SPIN_MaxTimes = 3;
     /// <summary>
-    /// 8 * 3600 = 28800. This is in seconds, like SpinFreeTime, which GameInit counts down by
+    /// SPIN_RECOVER_TIME hours, 28800. This is in seconds, like SpinFreeTime, which GameInit counts down by
     /// Time.deltaTime.
     /// </summary>
-    public static int SPIN_MaxIntervalTimes = 8 * 3600;
+    public static int SPIN_MaxIntervalTimes = SPIN_RECOVER_TIME * 3600;
     public static int ShowVipCellLevel = 6;
 
     //道路格总数

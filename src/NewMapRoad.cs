@@ -237,7 +237,7 @@ public class NewMapRoad
 
     public void SetStartGroup(int groupId)
     {
-        _startGroup = Math.Max(_startGroup, groupId - 1);
+        _startGroup = Math.Max(_startGroup, groupId - GameDefine.Resurgence_Offset);
     }
 
     private void DestoryMapRoad()
@@ -274,13 +274,13 @@ public class NewMapRoad
                 MapGrid createGrid;
                 if (grid.dir == E_MapGridDir.Forward)
                 {
-                    createGrid = CreateResurgenceGrid(grid, grid.width, 36);
+                    createGrid = CreateResurgenceGrid(grid, grid.width, GameDefine.Resurgence_Left_Length);
                 }
                 else
                 {
                     createGrid =
-                        CreateResurgenceGrid(grid, Math.Max(8, grid.width),
-                            72);
+                        CreateResurgenceGrid(grid, Math.Max(GameDefine.Resurgence_Right_Width_Min, grid.width),
+                            GameDefine.Resurgence_Right_Length);
                 }
 
                 lastGrid = ShowMapGrid(createGrid, lastGrid, gridGap);
@@ -489,7 +489,7 @@ public class NewMapRoad
 
     private MapGrid CreateResurgenceGrid(MapGrid firstGrid, float width, float length)
     {
-        return new MapGrid(firstGrid.index, firstGrid.groupId, firstGrid.innerIndex, firstGrid.gridIndex, 1,
+        return new MapGrid(firstGrid.index, firstGrid.groupId, firstGrid.innerIndex, firstGrid.gridIndex, GameDefine.Left_Normal_Grid_ResId,
             E_MapGridDir.Forward,
             width, length, firstGrid.height, firstGrid.aligne, firstGrid.liftHeight);
     }

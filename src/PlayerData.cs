@@ -115,7 +115,7 @@ public class PlayerData
 	/// <summary>
 	/// 设置标记
 	/// </summary>
-	byte SettingFlag = 8 + 16;
+	byte SettingFlag = m_PlaySound | m_IsShake;
 
 	/// <summary>
 	/// 当前持有车辆的等级列表（-1代表未购买）下标对应：carsTempDataDic 中的key
@@ -199,7 +199,7 @@ public class PlayerData
     }
 
 	/// <summary>
-	/// SettingFlag starts at 8 + 16, so shake and sound default to on and the other three flags
+	/// SettingFlag starts at m_PlaySound | m_IsShake, so shake and sound default to on and the other three flags
 	/// default to off.
 	/// </summary>
 	public bool IsShake
@@ -429,9 +429,9 @@ public class PlayerData
 
 		var time = DateTime.Now.Ticks;
 
-		// Ticks are 100 ns, so dividing by 10,000,000 gives seconds. The score is reported at most
+		// Ticks are 100 ns, so dividing by TicksPerSecond gives seconds. The score is reported at most
 		// once per 300 seconds.
-		var interval = (int)((time- _RankScoreTime) / 10000000);
+		var interval = (int)((time- _RankScoreTime) / TimeSpan.TicksPerSecond);
 		if(interval > 300)
         {
 			_RankScoreTime = DateTime.Now.Ticks;

@@ -5,7 +5,7 @@ using Tools;
 
 public class SpinMgr
 {
-	private static int maxLuckDrawNum = 3; //最大转盘机会
+	private static int maxLuckDrawNum = GameDefine.SPIN_MaxTimes; //最大转盘机会
 	public SpinMgr()
 	{
 	}

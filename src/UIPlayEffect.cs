@@ -6,7 +6,7 @@ using UnityEngine;
 public class UIPlayEffect : UIPage
 {
     // 与 CarControl.DelayShowPanel 中特效到结算页的间隔一致
-    private const float EffectTime = 2.4f;
+    private const float EffectTime = GameDefine.Victory_Page_Duration;
 
     public UIPlayEffect() : base(UIType.Fixed, UIMode.DoNothing, UICollider.None)
     {

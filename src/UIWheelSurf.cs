@@ -19,7 +19,7 @@ public class UIWheelsurf : UIPage
     private Text m_TimeText;
     private Text m_NextFreeGetRewardTimeText;
     private List<SpinItem> m_SpinItemList = new List<SpinItem>();
-    private int maxLuckDrawNum = 3;
+    private int maxLuckDrawNum = GameDefine.SPIN_MaxTimes;
 
     //上轮奖池表数据
     private List<PrizeDesc> prizeList;
