@@ -25,8 +25,7 @@ public class CarAttribute
 
     public int level    //属性等级
     {
-        // The key has no separator between the prefix and the id, so level defaults to 1 for an
-        // unsaved car.
+        // An unsaved car reads level 1, the GetInt default.
         get { return PlayerPrefs.GetInt("CarAttributelevel" + carId, 1); }
         set { PlayerPrefs.SetInt("CarAttributelevel" + carId, value); }
     }

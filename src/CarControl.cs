@@ -578,7 +578,7 @@ public class CarControl : MonoBehaviour
 
     protected virtual void SimulateDieState(float fDeltaTime)
     {
-        // Die brakes to zero over one second, the same as Finish.
+        // Die brakes to zero over FlySubSpeedTime (the car's flyTime); Finish brakes over one second.
         SubMoveSpeed(fDeltaTime, 0.0f, -1);
     }
 
@@ -1107,8 +1107,7 @@ public class CarControl : MonoBehaviour
                     {
                         CarWheelType wheelType = CarWheelType.Left;
 
-                        // Any name containing R counts as a right wheel, which includes both back
-                        // wheels.
+                        // Any name containing R counts as a right wheel (Wheel_FR and Wheel_BR).
                         if (tfTran.name.Contains("R"))
                         {
                             wheelType = CarWheelType.Right;

@@ -3,8 +3,7 @@ using UnityEngine;
 
 
 /// <summary>
-/// Settings pop-up that toggles sound and vibration; it opens with a DoTween transition, unlike the
-/// other pop-ups here.
+/// Settings pop-up that toggles sound and vibration; it opens with a DoTween transition.
 /// </summary>
 public class UISetting : UIPage
 {
