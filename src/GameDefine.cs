@@ -71,8 +71,8 @@ public class GameDefine
     /// </summary>
     public static int SPIN_MaxTimes = 3;
     /// <summary>
-    /// SPIN_RECOVER_TIME hours, 28800. This is in seconds, like SpinFreeTime, which GameInit counts down by
-    /// Time.deltaTime.
+    /// SPIN_RECOVER_TIME hours, 28800. This is in seconds, like SpinFreeTime, which GameInit counts
+    /// down by Time.deltaTime.
     /// </summary>
     public static int SPIN_MaxIntervalTimes = SPIN_RECOVER_TIME * 3600;
     public static int ShowVipCellLevel = 6;

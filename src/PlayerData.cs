@@ -199,8 +199,8 @@ public class PlayerData
     }
 
 	/// <summary>
-	/// SettingFlag starts at m_PlaySound | m_IsShake, so shake and sound default to on and the other three flags
-	/// default to off.
+	/// SettingFlag starts at m_PlaySound | m_IsShake, so shake and sound default to on and the other
+	/// three flags default to off.
 	/// </summary>
 	public bool IsShake
 	{
